@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public enum AN_PlusBtnSize
+{
+    SIZE_SMALL,
+    SIZE_MEDIUM,
+    SIZE_TALL,
+    SIZE_STANDARD
+}
+
+public enum AN_PlusBtnAnnotation
+{
+    ANNOTATION_NONE,
+    ANNOTATION_BUBBLE,
+    ANNOTATION_INLINE
+}
+
+/// <summary>
+/// These members take implicit values in declaration order, so reordering them changes their
+/// numbers.
+/// </summary>
+public enum AN_LicenseRequestResult
+{
+    RESULT_LICENSED,
+    RESULT_RETRY,
+    RESULT_NOT_LICENSED,
+    ERROR_CHECK_IN_PROGRESS,
+    ERROR_INVALID_PACKAGE_NAME,
+    ERROR_INVALID_PUBLIC_KEY,
+    ERROR_MISSING_PERMISSION,
+    ERROR_NON_MATCHING_UID,
+    ERROR_NOT_MARKET_MANAGED,
+    ERROR_UNKNOWN
+}
+
+public enum AN_CameraCaptureType
+{	
+    /// <summary>
+    /// Explicit values keep Thumbnail at 0 and FullSizePhoto at 1 even if the members are
+    /// reordered.
+    /// </summary>
+    Thumbnail = 0,
+    FullSizePhoto = 1
+}
