@@ -1,0 +1,68 @@
+// Scene "Builder": the level-set editor (BuilderManager and its helpers) and the developer tools.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Builder()
+	{
+		Add<NotificationCenter>("NotificationCenter");
+		Add<DataLoader>("DataLoader");
+		float scale = 2f / 720;
+		var root = Add<UIRoot>("UIRoot");
+		root.activeHeight = 720;
+		root.transform.localScale = Vector3.one * scale;
+		var ui = root.transform;
+		// The editor camera sees the whole outline at 2.5 level units a screen pixel:
+		// a tap at screen X Y lands at level (2.5 X, 2.5 Y - 650).
+		var uc = Go("UICamera", ui);
+		uc.transform.localPosition = new Vector3(1600, 250, -1000);
+		var c = uc.AddComponent<Camera>();
+		c.orthographic = true;
+		c.orthographicSize = 2.5f;
+		uc.AddComponent<UICamera>();
+
+		var bm = Add<BuilderManager>("BuilderManager");
+		bm.fileNameLabel = Label("FileNameLabel", ui, "NewLevelSet");
+		bm.velocityXLabel = Label("VelocityXLabel", ui, "1000");
+		bm.velocityYLabel = Label("VelocityYLabel", ui, "1000");
+		Add<InputController>("InputController");
+
+		// The level, in level units (screen pixels of the game).
+		var g = Go("Game").transform;
+		g.localScale = Vector3.one * scale;
+		Add<Camera>("Camera", g).orthographic = true;
+		GameObject Marker(string n, float x, float y)
+		{
+			var m = Go(n, g);
+			m.transform.localPosition = new Vector3(x, y, 0);
+			return m;
+		}
+		bm.start = Marker("Start", 0, 0);
+		bm.end = Marker("End", 3000, 0);
+		bm.hurdleParent = Go("HurdleParent", g);
+		bm.coinParent = Go("CoinParent", g);
+		var lsb = Add<LevelSetBuilder>("LevelSetBuilder", g);
+		lsb.placementObjectParent = lsb.obstacleParent = bm.hurdleParent.transform;
+		lsb.supportParent = bm.coinParent.transform;
+
+		// The outline: taps land on its background collider, the finish is its right edge.
+		var o = Add<OutLine>("OutLine", g);
+		o.left = Marker("Left", 0, 0);
+		o.up = Marker("Up", 0, 1000);
+		o.down = Marker("Down", 0, -500);
+		o.right = Marker("Right", 3000, 0);
+		o.right.AddComponent<RightChecker>();
+		o.rightCollider = o.right.AddComponent<BoxCollider>();
+		o.background = o.gameObject.AddComponent<BoxCollider>();
+		o.lineRenderer = o.gameObject.AddComponent<LineRenderer>();
+
+		var p = Add<RocketPlayer>("RocketPlayer", g);
+		p.body = Go("body", p.transform);
+		p.particleSystem = Add<ParticleSystem>("Particle", p.transform);
+		p.gameObject.AddComponent<BoxCollider>().size = new Vector3(50, 50, 50);
+		p.gameObject.AddComponent<LogPosition>().positionList = new List<Vector3>();
+
+		Add<EnemyDataMaker>("EnemyDataMaker").enemys = Resources.LoadAll<GameObject>("EnemyPrefabs");
+	}
+}

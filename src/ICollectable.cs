@@ -1,0 +1,3 @@
+public interface ICollectable {
+	void Collect();
+}

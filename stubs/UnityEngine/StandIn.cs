@@ -1,0 +1,187 @@
+// Stand-in for the Unity engine: the player loop and the Host-facing API (scenes, prefabs, frames)
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace UnityStandIn
+{
+	public static class Engine
+	{
+		internal static readonly List<GameObject> world = new List<GameObject>(), assets = new List<GameObject>();
+		internal static readonly List<Object> toDestroy = new List<Object>();
+		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
+		internal static bool loading, buildingPrefab;
+		internal static int frame, scene = -1, pendingScene = -1;
+		internal static double Time => frame / 60.0;
+		public static bool QuitRequested;
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+
+		public static void Reset(string prefsFolder)
+		{
+			foreach (var g in world.Concat(assets)) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
+			world.Clear(); assets.Clear(); toDestroy.Clear(); scenes.Clear(); Exceptions.Clear();
+			Coroutine.all.Clear(); MonoBehaviour.invokes.Clear(); Physics.touching.Clear(); Resources.Clear();
+			loading = buildingPrefab = QuitRequested = false;
+			frame = 0; scene = pendingScene = -1;
+			Input.Clear(); TouchScreenKeyboard.Current = null;
+			Application.systemLanguage = SystemLanguage.English;
+			PlayerPrefs.Open(prefsFolder);
+		}
+
+		public static void AddScene(string name, Action build) => scenes.Add((name, build));
+		internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
+		internal static string SceneName => scene < 0 ? "" : scenes[scene].name;
+
+		public static GameObject Prefab(string resourcePath, Func<GameObject> build)
+		{
+			bool was = buildingPrefab;
+			buildingPrefab = true;
+			try
+			{
+				var g = build();
+				if (resourcePath != null) Resources.prefabs[resourcePath] = g;
+				return g;
+			}
+			finally { buildingPrefab = was; }
+		}
+
+		public static void LoadFirstScene() { Load(0); Frame(); }
+		public static void Run(float seconds) { for (int n = (int)Math.Round(seconds * 60); n > 0 && !QuitRequested; n--) Frame(); }
+
+		public static void Frame()
+		{
+			frame++;
+			var objs = world.ToArray();
+			ForEach<MonoBehaviour>(objs, b => { if (b.on && !b.started) { b.started = true; if (Invoke(b, "Start", null, false, out _) is System.Collections.IEnumerator e) b.StartCoroutine(e); } });
+			ForEach<MonoBehaviour>(objs, b => { if (b.on && b.started) Call(b, "Update", null, false); });
+			ForEach<ClipPlayer>(objs, b => { if (b.on) b.Tick(); });
+			ForEach<MonoBehaviour>(objs, b => { if (b.on && b.started) Call(b, "LateUpdate", null, false); });
+			MonoBehaviour.RunInvokes();
+			Coroutine.Resume(false);
+			Physics.Triggers();
+			ForEach<MonoBehaviour>(world.ToArray(), b => { if (b.on) Call(b, "OnGUI", null, false); });
+			Coroutine.Resume(true);
+			foreach (var o in toDestroy.ToArray()) Kill(o);
+			toDestroy.Clear();
+			if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Load(s); }
+			Input.EndFrame();
+		}
+
+		static void ForEach<T>(GameObject[] objs, Action<T> a) where T : Behaviour
+		{
+			foreach (var g in objs)
+				if (!g.destroyed && g.activeInHierarchy)
+					foreach (var c in g.components.ToArray())
+						if (c is T b && !b.destroyed) a(b);
+		}
+
+		internal static void Load(int index)
+		{
+			foreach (var g in world.ToArray()) if (!g.destroyed && g.transform._parent == null && !g.keep) Kill(g);
+			scene = index;
+			loading = true;
+			try { scenes[index].build(); }
+			catch (Exception e) { Log(e); }
+			finally { loading = false; }
+			Activate(world.ToArray());
+		}
+
+		internal static void RefreshTree(GameObject g)
+		{
+			var l = new List<GameObject>();
+			void Walk(GameObject o) { l.Add(o); foreach (var c in o.transform.children) Walk(c.gameObject); }
+			Walk(g);
+			Activate(l.ToArray());
+		}
+
+		static void Activate(GameObject[] objs)
+		{
+			foreach (var g in objs) foreach (var c in g.components.ToArray()) if (!(c is MonoBehaviour)) Refresh(c);
+			foreach (var g in objs) foreach (var c in g.components.ToArray()) if (c is MonoBehaviour) Refresh(c);
+		}
+
+		internal static void Refresh(Component c)
+		{
+			var g = c.gameObject;
+			if (loading || g.asset || c.destroyed || !(c is Behaviour b)) return;
+			bool act = g.activeInHierarchy;
+			var m = b as MonoBehaviour;
+			if (act && !b.awoken) { b.awoken = true; if (m != null) Call(m, "Awake", null, false); }
+			bool should = act && b._enabled && !b.destroyed && g.activeInHierarchy;
+			if (should != b.on)
+			{
+				b.on = should;
+				if (m != null) Call(m, should ? "OnEnable" : "OnDisable", null, false); else b.Enabled(should);
+			}
+			if (!g.activeInHierarchy) m?.StopAllCoroutines();
+		}
+
+		internal static void Kill(Object o)
+		{
+			if (o is null || o.destroyed) return;
+			if (o is GameObject g)
+			{
+				var l = new List<GameObject>();
+				void Walk(GameObject x) { l.Add(x); foreach (var c in x.transform.children) Walk(c.gameObject); }
+				Walk(g);
+				foreach (var x in l) foreach (var c in x.components.ToArray()) Off(c);
+				foreach (var x in l) foreach (var c in x.components.ToArray()) Gone(c);
+				foreach (var x in l) { x.destroyed = true; world.Remove(x); assets.Remove(x); }
+				g.transform._parent?.children.Remove(g.transform);
+			}
+			else if (o is Component c && !(c is Transform)) { Off(c); Gone(c); c.gameObject.components.Remove(c); }
+			else o.destroyed = true;
+		}
+
+		static void Off(Component c)
+		{
+			if (c is Behaviour b && b.on) { b.on = false; if (b is MonoBehaviour m) Call(m, "OnDisable", null, false); else b.Enabled(false); }
+		}
+
+		static void Gone(Component c)
+		{
+			if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.awoken) Call(m, "OnDestroy", null, false); }
+			c.destroyed = true;
+		}
+
+		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
+		static MethodInfo[] Methods(Type t, string name)
+		{
+			if (methods.TryGetValue((t, name), out var r)) return r;
+			var l = new List<MethodInfo>();
+			for (var b = t; b != null && b.Assembly != typeof(Object).Assembly; b = b.BaseType)
+				l.AddRange(b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(x => x.Name == name && x.GetParameters().Length <= 1));
+			return methods[(t, name)] = l.ToArray();
+		}
+
+		internal static bool Has(MonoBehaviour m, string name) => Methods(m.GetType(), name).Length > 0;
+
+		internal static bool Call(MonoBehaviour m, string name, object value, bool message)
+		{
+			Invoke(m, name, value, message, out bool found);
+			return found;
+		}
+
+		internal static object Invoke(MonoBehaviour m, string name, object value, bool message, out bool found)
+		{
+			var ms = Methods(m.GetType(), name);
+			found = ms.Length > 0;
+			if (!found) return null;
+			var zero = ms.FirstOrDefault(x => x.GetParameters().Length == 0);
+			var mi = value == null ? zero ?? ms[0] : ms.FirstOrDefault(x => x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(value)) ?? zero ?? ms[0];
+			var ps = mi.GetParameters();
+			object[] args = ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+			try { return mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, args, null); }
+			catch (Exception e) { Log(e); return null; }
+		}
+
+		internal static void Log(Exception e)
+		{
+			Exceptions.Add(e);
+			Console.Error.WriteLine("exception: " + e);
+		}
+	}
+}

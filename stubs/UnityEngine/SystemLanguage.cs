@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine: SystemLanguage
+namespace UnityEngine
+{
+	public enum SystemLanguage { English = 10, Korean = 23 }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine: Texture and Texture2D (pixels are not kept; nothing is rendered)
+namespace UnityEngine
+{
+	public enum TextureFormat { RGB24 = 3 }
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public TextureFormat format;
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+	}
+}
