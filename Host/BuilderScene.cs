@@ -8,15 +8,11 @@ public static partial class Scenes
 	{
 		Add<NotificationCenter>("NotificationCenter");
 		Add<DataLoader>("DataLoader");
-		float scale = 2f / 720;
-		var root = Add<UIRoot>("UIRoot");
-		root.activeHeight = 720;
-		root.transform.localScale = Vector3.one * scale;
-		var ui = root.transform;
+		var ui = Add<UIRoot>("UIRoot").transform;
 		// The editor camera sees the whole outline at 2.5 level units a screen pixel:
-		// a tap at screen X Y lands at level (2.5 X, 2.5 Y - 650).
+		// a tap at screen X Y lands at level (2.5 X, 2.5 Y - 900).
 		var uc = Go("UICamera", ui);
-		uc.transform.localPosition = new Vector3(1600, 250, -1000);
+		uc.transform.localPosition = new Vector3(1600, 0, -1000);
 		var c = uc.AddComponent<Camera>();
 		c.orthographic = true;
 		c.orthographicSize = 2.5f;
@@ -24,13 +20,14 @@ public static partial class Scenes
 
 		var bm = Add<BuilderManager>("BuilderManager");
 		bm.fileNameLabel = Label("FileNameLabel", ui, "NewLevelSet");
-		bm.velocityXLabel = Label("VelocityXLabel", ui, "1000");
+		// Builder flights take no input (RocketPlayer keeps forceCancelInput), so this one glides to the right edge.
+		bm.velocityXLabel = Label("VelocityXLabel", ui, "4000");
 		bm.velocityYLabel = Label("VelocityYLabel", ui, "1000");
 		Add<InputController>("InputController");
 
 		// The level, in level units (screen pixels of the game).
 		var g = Go("Game").transform;
-		g.localScale = Vector3.one * scale;
+		g.localScale = Vector3.one * (2f / 720);
 		Add<Camera>("Camera", g).orthographic = true;
 		GameObject Marker(string n, float x, float y)
 		{
@@ -39,7 +36,7 @@ public static partial class Scenes
 			return m;
 		}
 		bm.start = Marker("Start", 0, 0);
-		bm.end = Marker("End", 3000, 0);
+		bm.end = Marker("End", 2400, 0);
 		bm.hurdleParent = Go("HurdleParent", g);
 		bm.coinParent = Go("CoinParent", g);
 		var lsb = Add<LevelSetBuilder>("LevelSetBuilder", g);
@@ -49,9 +46,9 @@ public static partial class Scenes
 		// The outline: taps land on its background collider, the finish is its right edge.
 		var o = Add<OutLine>("OutLine", g);
 		o.left = Marker("Left", 0, 0);
-		o.up = Marker("Up", 0, 1000);
-		o.down = Marker("Down", 0, -500);
-		o.right = Marker("Right", 3000, 0);
+		o.up = Marker("Up", 0, 800);
+		o.down = Marker("Down", 0, -800);
+		o.right = Marker("Right", 2400, 0);
 		o.right.AddComponent<RightChecker>();
 		o.rightCollider = o.right.AddComponent<BoxCollider>();
 		o.background = o.gameObject.AddComponent<BoxCollider>();
@@ -63,6 +60,14 @@ public static partial class Scenes
 		p.gameObject.AddComponent<BoxCollider>().size = new Vector3(50, 50, 50);
 		p.gameObject.AddComponent<LogPosition>().positionList = new List<Vector3>();
 
-		Add<EnemyDataMaker>("EnemyDataMaker").enemys = Resources.LoadAll<GameObject>("EnemyPrefabs");
+		// The enemy models EnemyDataMaker reads: each a root named by its mesh with the mesh as first child.
+		var models = Go("EnemyModels", null, false).transform;
+		var enemys = new List<GameObject>();
+		foreach (EnemyData e in Prefabs.enemies)
+		{
+			enemys.Add(Go(e.meshName, models));
+			Prefabs.Mesh(e.meshName, enemys[enemys.Count - 1].transform);
+		}
+		Add<EnemyDataMaker>("EnemyDataMaker").enemys = enemys.ToArray();
 	}
 }

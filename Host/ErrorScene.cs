@@ -10,8 +10,6 @@ public static partial class Scenes
 		Add<DataLoader>("DataLoader");
 		Add<ADManager>("ADManager");
 		var root = Add<UIRoot>("UIRoot");
-		root.activeHeight = 720;
-		root.transform.localScale = Vector3.one * (2f / 720);
 		var cam = Go("UICamera", root.transform);
 		cam.AddComponent<Camera>().orthographic = true;
 		cam.AddComponent<UICamera>();

@@ -243,7 +243,7 @@ public static partial class Scenes
 			t.transform.localPosition = new Vector3(triggers[2 * i], triggers[2 * i + 1], 0);
 			Prefabs.Box(t.gameObject, 60);
 		}
-		course.GetChild(10).GetComponent<BoxCollider>().size = new Vector3(60, 2000, 100);
+		course.GetChild(10).GetComponent<BoxCollider>().size = new Vector3(60, 2000, 60);
 		for (int i = 0; i < bugs.Length / 2; i++)
 		{
 			var b = Object.Instantiate(Prefabs.support);

@@ -7,6 +7,9 @@ using UnityStandIn;
 
 public static class Prefabs
 {
+	// A pixel of the game world in world units: prefabs are sized in world units, and the world root
+	// is scaled as the UI, so a copy put under it keeps its world size.
+	const float px = 2f / 720;
 	public static UIAtlas atlas;
 	public static List<EnemyData> enemies;
 	public static GameObject obstacle, support, supportAdv, levelSetEndPoint, bitEffect, coinEffect,
@@ -39,7 +42,7 @@ public static class Prefabs
 			o.damageValue = 20;
 			o.shapes = new[] { Mesh("shape", o.transform) };
 			o.body = o.shapes[0];
-			Box(o.gameObject, 60);
+			Box(o.gameObject, 60 * px);
 		}).gameObject;
 		support = Pickup("Support", 10);
 		supportAdv = Pickup("SupportAdv", 5);
@@ -84,7 +87,7 @@ public static class Prefabs
 	public static BoxCollider Box(GameObject go, float size)
 	{
 		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = new Vector3(size, size, 100);
+		box.size = new Vector3(size, size, size);
 		return box;
 	}
 
@@ -96,14 +99,14 @@ public static class Prefabs
 			s.body = Scenes.Go("body", s.transform);
 			Mesh("bug", s.body.transform);
 			Mesh("gorama", s.body.transform).SetActive(false);
-			Box(s.gameObject, 50);
+			Box(s.gameObject, 50 * px);
 		}).gameObject;
 	}
 
 	static void Coin(CoinEffect c)
 	{
 		c.body = Mesh("body", c.transform);
-		Box(c.gameObject, 30);
+		Box(c.gameObject, 30 * px);
 	}
 
 	static GameObject Fade(string name, float scale)

@@ -131,9 +131,8 @@ public static partial class Scenes
 		var home = new List<GameObject> { start.gameObject, optionButton, renlavioButton };
 		foreach (var b in tabs) home.Add(b.gameObject);
 		GameObject[] With(params GameObject[] own) { var l = new List<GameObject>(home); l.AddRange(own); return l.ToArray(); }
-		GameObject Panel(string name) => At(Go(name, t, false).transform, 100, -20).gameObject;
+		GameObject Panel(string name) => At(Go(name, cp.transform, false).transform, 100, -20).gameObject;
 		var keyData = new List<EnabledPanelData>();
-		UILabel pt, pv, pp;
 
 		// Cursor collection: the grid of cursor items and the picked one's details.
 		var pcp = Panel("NewPlayerCollectionPanel").AddComponent<PlayerCollectionPanel>();
@@ -268,8 +267,7 @@ public static partial class Scenes
 		boxClip.AddEvent(new AnimationEvent { time = 1f, functionName = "NotifyMouseBoxOpenAnimationEnd" });
 		var openClip = new AnimationClip { name = "Mouse_Box2", length = 1.5f };
 		openClip.AddEvent(new AnimationEvent { time = 1.5f, functionName = "NotifyGachaOpenAnimationEnd" });
-		gp.gachaAnimator.AddState(boxClip);
-		gp.gachaAnimator.AddState(openClip);
+		gp.gachaAnimator.clips.AddRange(new[] { boxClip, openClip });
 		gp.showNewCursor = At(Go("ShowNewCursor", t).transform, 0, 60).gameObject;
 		gp.whiteSprite = Sprite("WhiteSprite", t, "white");
 		gp.gachaPriceLabel = At(Label("GachaPriceLabel", t), 0, -140);

@@ -32,7 +32,7 @@ public class UIButton : MonoBehaviour
 
 	void OnClick()
 	{
-		foreach (EventDelegate d in onClick.ToArray()) d.Execute();
+		foreach (EventDelegate d in onClick) d.Execute();
 	}
 }
 

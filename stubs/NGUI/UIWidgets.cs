@@ -21,7 +21,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-	public string text = "";
+	public string mText = "";
+	public string text { get => mText; set => mText = value; }
 	public int fontSize = 20;
 	// Grows by one line of fontSize per line of text, as a label that resizes its height.
 	public override int height => text.Split('\n').Length * fontSize;

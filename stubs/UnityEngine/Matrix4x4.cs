@@ -8,14 +8,6 @@ namespace UnityEngine
 		N m;
 		Matrix4x4(N m) { this.m = m; }
 
-		public static Matrix4x4 identity => new Matrix4x4(N.Identity);
-
-		public float this[int row, int col]
-		{
-			get => m[row, col];
-			set => m[row, col] = value;
-		}
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 c0 = q * new Vector3(s.x, 0, 0), c1 = q * new Vector3(0, s.y, 0), c2 = q * new Vector3(0, 0, s.z);
@@ -26,21 +18,9 @@ namespace UnityEngine
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4(a.m * b.m);
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector3 r = MultiplyPoint3x4(p);
-			float w = m.M41 * p.x + m.M42 * p.y + m.M43 * p.z + m.M44;
-			return r / w;
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
 			m.M11 * p.x + m.M12 * p.y + m.M13 * p.z + m.M14,
 			m.M21 * p.x + m.M22 * p.y + m.M23 * p.z + m.M24,
 			m.M31 * p.x + m.M32 * p.y + m.M33 * p.z + m.M34);
-
-		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-			m.M11 * v.x + m.M12 * v.y + m.M13 * v.z,
-			m.M21 * v.x + m.M22 * v.y + m.M23 * v.z,
-			m.M31 * v.x + m.M32 * v.y + m.M33 * v.z);
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 
 		public Material material
@@ -48,10 +47,8 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[2];
-		public int positionCount { get => positions.Length; set => System.Array.Resize(ref positions, value); }
-		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) => positions[index];
 	}
 
 	public class Mesh : Object

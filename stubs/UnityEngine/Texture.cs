@@ -10,9 +10,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public TextureFormat format;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
