@@ -18,12 +18,14 @@ public static partial class Scenes
 		c.orthographicSize = 2.5f;
 		uc.AddComponent<UICamera>();
 
+		// InputController before BuilderManager, so a tap's release is seen in its own frame.
+		Add<InputController>("InputController");
 		var bm = Add<BuilderManager>("BuilderManager");
 		bm.fileNameLabel = Label("FileNameLabel", ui, "NewLevelSet");
 		// Builder flights take no input (RocketPlayer keeps forceCancelInput), so this one glides to the right edge.
 		bm.velocityXLabel = Label("VelocityXLabel", ui, "4000");
 		bm.velocityYLabel = Label("VelocityYLabel", ui, "1000");
-		Add<InputController>("InputController");
+		Add<ScoreManager>("ScoreManager");
 
 		// The level, in level units (screen pixels of the game).
 		var g = Go("Game").transform;

@@ -1,5 +1,5 @@
-// Scenes "Default" (a run) and "Default Tutorial": the world under "Game" (local positions are screen
-// pixels), the HUD and panels under "UIRoot".
+// Scenes "Default" (a run) and "Default Tutorial": the world under "Game", scaled as the UI so that
+// local positions are screen pixels, and the HUD and panels under "UIRoot".
 using System.Collections.Generic;
 using UnityEngine;
 using UnityStandIn;
@@ -24,7 +24,8 @@ public static partial class Scenes
 		sound.effectAudioSource = sound.gameObject.AddComponent<AudioSource>();
 		Add<ScoreManager>("ScoreManager");
 		Add<MissionManager>("MissionManager");
-		var chars = Add<CharacterManager>("CharacterManager");
+		// The tutorial's own bot is not an enemy of the list: no CharacterManager there.
+		var chars = tutorial ? null : Add<CharacterManager>("CharacterManager");
 
 		// The world.
 		float scale = tutorial ? 1 : 2f / 720;
@@ -52,7 +53,7 @@ public static partial class Scenes
 		Prefabs.Box(bot.gameObject, 80);
 		gm.player = p;
 		gm.bot = bot;
-		chars.rocketBot = bot;
+		if (chars) chars.rocketBot = bot;
 
 		var em = Add<EffectManager>("EffectManager", g);
 		em.bitEffectPrefab = Prefabs.bitEffect;

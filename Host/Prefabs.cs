@@ -16,14 +16,16 @@ public static class Prefabs
 		errorDestroyEffect, bugDestroyEffect, wormDestroyEffect, explosion, explosionBug;
 
 	// Sprite names the code and the Host scenes use; the data files' names are added in Register.
-	static readonly string[] spriteNames = { "icon_coin", "frame", "vignetting", "damage_screen", "button",
-		"hp_gauge", "aim_arrow", "focus", "finger" };
+	static readonly string[] spriteNames = { "icon_coin", "tray_normal", "ui_window_graybg2", "frame", "vignetting",
+		"damage_screen", "button", "hp_gauge", "aim_arrow", "focus", "finger" };
 
 	public static void Register()
 	{
 		enemies = GameUtility.LoadFromResourcs<EnemyListData>("EnemyData/enemyListData").enemyDataList;
 		var goods = GameUtility.LoadFromResourcs<PlayerGoodsListData>("PlayerData/PlayerGoodsListData").playerGoodsDataList;
 		var names = new List<string>(spriteNames);
+		foreach (string o in new[] { "bgm", "sound", "push" })
+			names.AddRange(new[] { "option_" + o + "_on", "option_" + o + "_off" });
 		foreach (EnemyData e in enemies)
 		{
 			names.Add(e.collectResource);

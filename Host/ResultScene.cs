@@ -73,7 +73,6 @@ public static partial class Scenes
 		sound.directorys = new[] { "bgm", "effect" };
 		sound.bgmAudioSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.effectAudioSource = sound.gameObject.AddComponent<AudioSource>();
-		Add<MissionManager>("MissionManager");
 
 		var root = Add<UIRoot>("UIRoot");
 		root.transform.localScale = Vector3.one * (2f / 720);
@@ -85,8 +84,6 @@ public static partial class Scenes
 		// Built early so it hears the first panels' Enabled posts; its panel list is set at the end.
 		var keys = Add<KeyButtonController>("KeyButtonController", r);
 		keys.focusSprite = Sprite("FocusSprite", r, "focus");
-		keys.buttonNameLabel = Label("ButtonNameLabel", r);
-		keys.deviceNameLabel = Label("DeviceNameLabel", r);
 
 		var black = Add<UIBlackScreen>("UIBlackScreen", r);
 		black.panel = black.gameObject.AddComponent<UIPanel>();
@@ -96,6 +93,7 @@ public static partial class Scenes
 
 		var rc = Add<UIResultController>("UIResultController", r);
 		rc.blackScreenPanel = black.panel;
+		Add<MissionManager>("MissionManager");
 
 		var desk = At(Add<UIDasktopPanel>("UIDasktopPanel", r), 0, 330);
 		var t = desk.transform;
@@ -316,8 +314,8 @@ public static partial class Scenes
 		op.bgmSprite.spriteName = "option_bgm_on";
 		op.soundSprite.spriteName = "option_sound_on";
 		op.pushNotificationSprite.spriteName = "option_push_on";
-		var tut = Btn("TutorialButton", t, -75, -60, (op, "OnTutorialButtonClicked"));
-		var opClose = Btn("OptionCloseButton", t, 75, -60, (rc, "OnOptionCloseButtonClicked"));
+		var tut = Btn("TutorialButton", t, -75, -150, (op, "OnTutorialButtonClicked"));
+		var opClose = Btn("OptionCloseButton", t, 75, -150, (rc, "OnOptionCloseButtonClicked"));
 		rc.uiOptionPanel = op;
 		keyData.Add(Keys(op.gameObject, new[] { op.bgmSprite.gameObject },
 			op.bgmSprite.gameObject, op.soundSprite.gameObject, op.pushNotificationSprite.gameObject, tut.gameObject, opClose.gameObject));
@@ -325,7 +323,7 @@ public static partial class Scenes
 		// Daily bonus: five days, today's marked; opened by UIResultController once per program start.
 		var db = Add<DailyBonusPanel>("DailyBonusPanel", r, false);
 		t = db.transform;
-		Label("DailyBonusTitle", t, "Daily bonus").transform.localPosition = new Vector3(0, 150, 0);
+		At(Label("DailyBonusTitle", t, "Daily bonus"), 0, 150);
 		db.dayList = new List<GameObject>();
 		for (int i = 0; i < 5; i++)
 		{
@@ -342,7 +340,7 @@ public static partial class Scenes
 		var gl = Add<GameLoadingPanel>("GameLoadingPanel", r, false);
 		gl.scrollView = Scroll(gl.transform, 0, 0, 800, 300);
 		gl.loadingLabel = Label("LoadingLabel", gl.scrollView.transform,
-			"C:/Cursor> run #name#.exe\nLoading #name#...\nScanning memory for viruses...\nBugs found: collect them.\nErrors found: avoid them.\nCatch the virus, #name#!");
+			"C:\\> run #name#.exe\nLoading #name#...\nScanning memory for viruses...\nBugs found: collect them.\nErrors found: avoid them.\nCatch the virus, #name#!");
 		rc.gameLoadingPanel = gl;
 
 		// The promo code panel and the spinner it shows while the code is sent.
@@ -373,7 +371,7 @@ public static partial class Scenes
 		var cr = Add<UICreditPanel>("UICreditPanel", r, false);
 		t = cr.transform;
 		rc.creditPanel = cr.gameObject.AddComponent<UIPanel>();
-		At(Label("CreditLabel", t, "Cursor\nA game by Renlavio\nThanks for playing!"), 0, 100);
+		At(Label("CreditLabel", t, "Credits\nThanks for playing!"), 0, 100);
 		cr.quaratiaButton = Btn("QuaratiaButton", t, -100, -100, (cr, "OnQuaratiaButtonClicked"));
 		cr.increaseCoinButton = Btn("IncreaseCoinButton", t, 100, -100, (cr, "OnIncreaseCoinButtonClicked"));
 		keyData.Add(Keys(cr.gameObject, new[] { cr.quaratiaButton.gameObject, cr.increaseCoinButton.gameObject },
@@ -392,7 +390,7 @@ public static partial class Scenes
 		pp.button2 = Btn("PopupButton2", t, 90, -80, (pp, "OnButton2Clicked"));
 		pp.button2Label = Label("Label", pp.button2.transform);
 		pp.popupDataList = new List<PublicPopupData> {
-			Popup("review1", "review.txt", "Do you enjoy Cursor?", "Not really", "", "Yes!", "popup:review2"),
+			Popup("review1", "review.txt", "Do you enjoy the game?", "Not really", "", "Yes!", "popup:review2"),
 			Popup("review2", "review.txt", "Would you rate it\\nin the store?", "Later", "", "Rate", "go_review"),
 			Popup("not_enough_coin", "coin.txt", "Not enough coins.\\nThe gacha takes 1000.", "OK", ""),
 			Popup("newcharacter", "new_cursor.txt", "New cursor unlocked!\\n###", "OK", ""),
@@ -403,7 +401,7 @@ public static partial class Scenes
 
 		var quit = Go("ApplicationQuitPanel", r, false);
 		var aq = quit.AddComponent<ApplicationQuitPanel>();
-		Label("QuitLabel", quit.transform, "Quit Cursor?");
+		Label("QuitLabel", quit.transform, "Quit the game?");
 		Btn("QuitYesButton", quit.transform, -80, -60, (aq, "OnYesButtonClicked"));
 		Btn("QuitNoButton", quit.transform, 80, -60, (aq, "OnNoButtonClicked"));
 		rc.applicationQuitPanel = quit;
@@ -413,6 +411,5 @@ public static partial class Scenes
 		rc.fingerSprite = finger.gameObject;
 
 		keys.enabledPanelDataList = keyData;
-		keys.scrollViews = new[] { pcp.scrollView, vp.scrollView, mp.scrollview, rs };
 	}
 }

@@ -212,6 +212,7 @@ public class DataLoader : SceneSingleton<DataLoader>
 	public void DeleteAllPlayerPrefs()
 	{
 		PlayerPrefs.DeleteAll();
+		userData = new UserData();
 		Application.LoadLevel("Result");
 	}
 

@@ -25,7 +25,5 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => 1f / 60f;
-		public static float time => (float)Engine.Time;
-		public static int frameCount => Engine.frame;
 	}
 }

@@ -14,10 +14,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool _active = true, keep, asset;
 		public readonly Transform transform;
-		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -39,7 +37,6 @@ namespace UnityEngine
 			finally { constructing = prev; }
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => _active;
 		public bool activeInHierarchy => _active && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
 		public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -77,7 +74,6 @@ namespace UnityEngine
 			foreach (var c in transform.children) c.gameObject.Collect(l, inactive);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy) return;
@@ -87,15 +83,11 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var m in GetComponentsInChildren<MonoBehaviour>()) Engine.Call(m, methodName, value, true);
-		}
 
 		public static GameObject Find(string name)
 		{
 			var parts = name.Split('/');
-			foreach (var g in Engine.world.ToArray())
+			foreach (var g in Engine.world)
 			{
 				if (g.destroyed || !g.activeInHierarchy) continue;
 				var t = g.transform;

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public int fingerId; public Vector2 position; public TouchPhase phase; }
+	public struct Touch { }
 
 	public static class Input
 	{

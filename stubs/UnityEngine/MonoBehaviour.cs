@@ -103,7 +103,5 @@ namespace UnityEngine
 				else if (Engine.frame >= i.frame && Engine.Time >= i.at) { invokes.Remove(i); Engine.Call(i.owner, i.method, null, false); }
 			}
 		}
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

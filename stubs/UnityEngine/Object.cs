@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
 		public override int GetHashCode() => id;
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object o) { if (o) Engine.toDestroy.Add(o); }
@@ -33,14 +32,6 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			var o = Instantiate(original);
-			var t = (o as GameObject)?.transform ?? ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
 		public static Object Instantiate(Object original)
 		{
 			var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -56,7 +47,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> pairs)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, _active = src._active };
+			var g = new GameObject(src.name) { layer = src.layer, _active = src._active };
 			Transform s = src.transform, t = g.transform;
 			map[src] = g;
 			map[s] = t;

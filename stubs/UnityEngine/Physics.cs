@@ -1,13 +1,14 @@
 // Stand-in for the Unity engine: colliders as world boxes, Raycast against them, and trigger enter messages
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityStandIn;
 
 namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -19,10 +20,13 @@ namespace UnityEngine
 			get
 			{
 				var m = transform.localToWorldMatrix;
-				var b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(m.MultiplyPoint3x4(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
-				return b;
+				Vector3 o = m.MultiplyPoint3x4(center), e = Vector3.zero;
+				foreach (var d in new[] { new Vector3(size.x, 0, 0), new Vector3(0, size.y, 0), new Vector3(0, 0, size.z) })
+				{
+					var c = m.MultiplyPoint3x4(center + d) - o;
+					e += new Vector3(Math.Abs(c.x), Math.Abs(c.y), Math.Abs(c.z));
+				}
+				return new Bounds(o, e);
 			}
 		}
 	}
@@ -31,7 +35,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct RaycastHit
@@ -76,27 +79,24 @@ namespace UnityEngine
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
 				if (near <= far && (hit.collider == null || near < hit.distance))
-					hit = new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near) };
+					hit = new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near };
 			}
 			return hit.collider != null;
 		}
 
 		internal static void Triggers()
 		{
-			var all = Colliders();
+			var all = Colliders().Select(c => (c, b: c.bounds, r: Receives(c.gameObject))).ToArray();
 			var now = new HashSet<long>();
 			var enter = new List<(Collider, Collider)>();
 			foreach (var a in all)
-			{
-				if (!Receives(a.gameObject)) continue;
-				var ab = a.bounds;
-				foreach (var b in all)
-				{
-					if (b.gameObject == a.gameObject || !ab.Intersects(b.bounds)) continue;
-					long key = Math.Min(a.id, b.id) * (1L << 32) + Math.Max(a.id, b.id);
-					if (now.Add(key) && !touching.Contains(key)) enter.Add((a, b));
-				}
-			}
+				if (a.r)
+					foreach (var b in all)
+					{
+						if (b.c.gameObject == a.c.gameObject || !a.b.Intersects(b.b)) continue;
+						long key = Math.Min(a.c.id, b.c.id) * (1L << 32) + Math.Max(a.c.id, b.c.id);
+						if (now.Add(key) && !touching.Contains(key)) enter.Add((a.c, b.c));
+					}
 			touching = now;
 			foreach (var (a, b) in enter)
 			{

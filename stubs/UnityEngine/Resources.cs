@@ -14,16 +14,14 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
-		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-		static Dictionary<string, string> files;
 
-		internal static void Clear() { prefabs.Clear(); loaded.Clear(); files = null; }
+		internal static void Clear() => prefabs.Clear();
 
+		// Read anew on each call, so a file the game writes (the level builder's save) is found at once.
 		static Dictionary<string, string> Files()
 		{
-			if (files != null) return files;
 			var root = Path.Combine(AppContext.BaseDirectory, "Resources");
-			files = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			var files = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			if (Directory.Exists(root))
 				foreach (var f in Directory.GetFiles(root, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 				{
@@ -37,13 +35,10 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			if (prefabs.TryGetValue(path, out var g)) return g;
-			if (loaded.TryGetValue(path, out var o)) return o;
 			if (!Files().TryGetValue(path, out var f)) return null;
 			var name = Path.GetFileNameWithoutExtension(f);
-			o = path.StartsWith("Sound/", StringComparison.OrdinalIgnoreCase) ? new AudioClip(name) : new TextAsset { name = name, text = File.ReadAllText(f) };
-			return loaded[path] = o;
+			return path.StartsWith("Sound/", StringComparison.OrdinalIgnoreCase) ? new AudioClip(name) : new TextAsset { name = name, text = File.ReadAllText(f) };
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 
 		public static Object[] LoadAll(string path) => LoadAll<Object>(path);
 		public static T[] LoadAll<T>(string path) where T : Object

@@ -26,7 +26,7 @@ namespace UnityStandIn
 			Coroutine.all.Clear(); MonoBehaviour.invokes.Clear(); Physics.touching.Clear(); Resources.Clear();
 			loading = buildingPrefab = QuitRequested = false;
 			frame = 0; scene = pendingScene = -1;
-			Input.Clear(); TouchScreenKeyboard.Current = null;
+			Input.Clear(); TouchScreenKeyboard.Current = null; Social.Reset(); Random.InitState(0);
 			Application.systemLanguage = SystemLanguage.English;
 			PlayerPrefs.Open(prefsFolder);
 		}
@@ -64,8 +64,9 @@ namespace UnityStandIn
 			Physics.Triggers();
 			ForEach<MonoBehaviour>(world.ToArray(), b => { if (b.on) Call(b, "OnGUI", null, false); });
 			Coroutine.Resume(true);
-			foreach (var o in toDestroy.ToArray()) Kill(o);
+			var dead = toDestroy.ToArray();
 			toDestroy.Clear();
+			foreach (var o in dead) Kill(o);
 			if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; Load(s); }
 			Input.EndFrame();
 		}
@@ -89,13 +90,15 @@ namespace UnityStandIn
 			Activate(world.ToArray());
 		}
 
-		internal static void RefreshTree(GameObject g)
+		static List<GameObject> Tree(GameObject g, List<GameObject> l = null)
 		{
-			var l = new List<GameObject>();
-			void Walk(GameObject o) { l.Add(o); foreach (var c in o.transform.children) Walk(c.gameObject); }
-			Walk(g);
-			Activate(l.ToArray());
+			l ??= new List<GameObject>();
+			l.Add(g);
+			foreach (var c in g.transform.children) Tree(c.gameObject, l);
+			return l;
 		}
+
+		internal static void RefreshTree(GameObject g) => Activate(Tree(g).ToArray());
 
 		static void Activate(GameObject[] objs)
 		{
@@ -124,9 +127,7 @@ namespace UnityStandIn
 			if (o is null || o.destroyed) return;
 			if (o is GameObject g)
 			{
-				var l = new List<GameObject>();
-				void Walk(GameObject x) { l.Add(x); foreach (var c in x.transform.children) Walk(c.gameObject); }
-				Walk(g);
+				var l = Tree(g);
 				foreach (var x in l) foreach (var c in x.components.ToArray()) Off(c);
 				foreach (var x in l) foreach (var c in x.components.ToArray()) Gone(c);
 				foreach (var x in l) { x.destroyed = true; world.Remove(x); assets.Remove(x); }

@@ -13,11 +13,10 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 
 		public Matrix4x4 localToWorldMatrix => _parent == null ? Matrix4x4.TRS(localPosition, localRotation, localScale) : _parent.localToWorldMatrix * Matrix4x4.TRS(localPosition, localRotation, localScale);
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 		public Vector3 position
 		{
 			get => _parent == null ? localPosition : _parent.localToWorldMatrix.MultiplyPoint3x4(localPosition);
-			set => localPosition = _parent == null ? value : _parent.worldToLocalMatrix.MultiplyPoint3x4(value);
+			set => localPosition = _parent == null ? value : _parent.localToWorldMatrix.inverse.MultiplyPoint3x4(value);
 		}
 		public Quaternion rotation
 		{
@@ -25,32 +24,24 @@ namespace UnityEngine
 			set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
 		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		public Vector3 forward => rotation * Vector3.forward;
 		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
 
 		public Transform parent { get => _parent; set => SetParent(value); }
-		public Transform root => _parent == null ? this : _parent.root;
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		internal Transform root => _parent == null ? this : _parent.root;
+		void SetParent(Transform p)
 		{
 			if (p == _parent) return;
-			Vector3 pos = position, s = lossyScale;
+			Vector3 pos = position, s = lossyScale, ps = p == null ? Vector3.one : p.lossyScale;
 			Quaternion rot = rotation;
 			_parent?.children.Remove(this);
 			_parent = p;
 			p?.children.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				var ps = p == null ? Vector3.one : p.lossyScale;
-				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
-			}
+			position = pos;
+			rotation = rot;
+			localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 			Engine.RefreshTree(gameObject);
 		}
 
