@@ -26,7 +26,7 @@ namespace UnityStandIn
 			Coroutine.all.Clear(); MonoBehaviour.invokes.Clear(); Physics.touching.Clear(); Resources.Clear();
 			loading = buildingPrefab = QuitRequested = false;
 			frame = 0; scene = pendingScene = -1;
-			Input.Clear(); TouchScreenKeyboard.Current = null; Social.Reset(); Random.InitState(0);
+			Input.Clear(); TouchScreenKeyboard.Current = null; Social.Reset(); UnityEngine.Random.InitState(0);
 			Application.systemLanguage = SystemLanguage.English;
 			PlayerPrefs.Open(prefsFolder);
 		}
