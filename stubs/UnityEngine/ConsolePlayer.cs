@@ -58,7 +58,9 @@ namespace UnityStandIn
 
 		static void Send(string name, string method, TextWriter output)
 		{
-			var g = GameObject.Find(name);
+			// "NAME#N" picks the N-th active object of that name (items a list made share one name).
+			int n = name.LastIndexOf('#');
+			var g = n < 0 ? GameObject.Find(name) : Engine.world.Where(o => !o.destroyed && o.activeInHierarchy && o.name == name.Substring(0, n)).Skip(int.Parse(name.Substring(n + 1)) - 1).FirstOrDefault();
 			if (g == null) output.WriteLine("no active object: " + name);
 			else if (!g.components.OfType<MonoBehaviour>().Any(m => Engine.Has(m, method))) output.WriteLine("nothing on " + name + " takes " + method);
 			else g.SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
