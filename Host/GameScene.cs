@@ -17,12 +17,13 @@ public static partial class Scenes
 	{
 		Add<NotificationCenter>("NotificationCenter");
 		Add<DataLoader>("DataLoader");
+		// ScoreManager first: its end-of-run bookkeeping adds the coins before GameManager.GameEnd saves them.
+		Add<ScoreManager>("ScoreManager");
 		var gm = Add<GameManager>("GameManager");
 		var sound = Add<SoundManager>("SoundManager");
 		sound.directorys = new[] { "bgm", "effect" };
 		sound.bgmAudioSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.effectAudioSource = sound.gameObject.AddComponent<AudioSource>();
-		Add<ScoreManager>("ScoreManager");
 		Add<MissionManager>("MissionManager");
 		// The tutorial's own bot is not an enemy of the list: no CharacterManager there.
 		var chars = tutorial ? null : Add<CharacterManager>("CharacterManager");

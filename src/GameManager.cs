@@ -110,7 +110,7 @@ public class GameManager : SceneSingleton<GameManager>
 
 	public void On_ContinuePanel_No_Clicked(Notification notification)
 	{
-        Invoke(new System.Action(LoadErrorScene).Method.Name, 1f);
+        GameEnd(notification);
 	}
 
 	public void On_ContinuePanel_Yes_Clicked(Notification notification)
