@@ -208,12 +208,11 @@ public class ScoreManager : SceneSingleton<ScoreManager> {
 		
 		int currentDayCount = GameUtility.DayCount;
 		
-		// On a new day the old daily record is replaced by this run before merging, so the day's
-		// totals restart.
+		// On a new day the old daily record is dropped before merging, so the day's totals restart.
 		if(todayScoreData.dayCount < currentDayCount)
 		{
 			
-			todayScoreData = resultScoreData;
+			todayScoreData = new ScoreData();
 		}
 		
 		// The dayCount stamps come after SetData so a stale day is detected before today's record

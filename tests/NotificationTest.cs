@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // A run in "Default", flown as a player would: hold while below the middle, let go above it.
-public abstract class RunTest : GameTest
+public abstract class FlightTest : GameTest
 {
 	protected RocketPlayer player;
 	protected RocketBot bot;
@@ -38,7 +38,7 @@ public abstract class RunTest : GameTest
 		Object.FindObjectsOfType<T>().Where(c => c.name == name).Select(c => c.gameObject).ToList();
 }
 
-public class NotificationTest : RunTest
+public class NotificationTest : FlightTest
 {
 	// Writes down what its NotificationObserver passes on; may act while a post runs.
 	class Ear : MonoBehaviour
@@ -109,9 +109,10 @@ public class NotificationTest : RunTest
 	public void PooledCopiesAreReusedByPrefabAndNamedSoThePlayerPicksThemUp()
 	{
 		Do("scene Default");
-		// EffectManager makes 40 coins at the start; they go back to the pool after spreading.
+		// EffectManager makes 96 bits and 40 coins at the start; they go back to the pool after spreading.
+		var bits = Active<BitEffect>("BitEffect");
 		var coins = Active<CoinEffect>("CoinEffect");
-		Assert.Equal(40, coins.Count);
+		Assert.Equal((96, 40), (bits.Count, coins.Count));
 		Play();
 		var supports = Active<Support>("Support");
 		Assert.NotEmpty(supports);
@@ -121,6 +122,7 @@ public class NotificationTest : RunTest
 		var spread = Active<CoinEffect>("CoinEffect");
 		Assert.Equal(bot.enemyData.coin1, spread.Count);
 		Assert.Subset(coins.ToHashSet(), spread.ToHashSet());
+		Assert.Subset(bits.ToHashSet(), Active<BitEffect>("BitEffect").ToHashSet());
 		Pilot(3);
 		Assert.Equal(spread.Count, score.displayCoin);
 		Assert.Contains("CoinLabel: " + spread.Count, Do("show"));

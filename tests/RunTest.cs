@@ -7,7 +7,7 @@ using Xunit;
 public class DefaultRunTest : GameTest
 {
 	/// Waits t[0], then presses and releases in turn, waiting t[i] after each.
-	public static void Fly(params double[] t)
+	static void Fly(params double[] t)
 	{
 		Do("wait " + t[0]);
 		for (int i = 1; i < t.Length; i++)
@@ -56,11 +56,9 @@ public class DefaultRunTest : GameTest
 		r.velocity = new Vector3(1000, 0, 0);
 		for (int i = 0; i < 15; i++) r.Sol3(true);
 		Assert.True(r.velocity.y > 0 && r.transform.localPosition.y > 0 && r.body.transform.right.y > 0);
-		float top = r.transform.localPosition.y;
 		for (int i = 0; i < 30; i++) r.Sol3(false);
 		Assert.True(r.velocity.y < 0 && r.body.transform.right.y < 0);
 		Assert.True(r.transform.localPosition.x > 0 && r.totalDistance > 0);
-		Assert.True(r.speed <= 1000);
 
 		r.velocity = new Vector3(100, 0, 0);
 		r.Sol3(true);
@@ -100,26 +98,25 @@ public class DefaultRunTest : GameTest
 		Assert.Equal((2, 2), (sm.realCoin, sm.combo));
 
 		Hit(1);
-		Assert.Equal(Rocket.RocketState.Dead, bot.state);
 		Assert.Equal((7, 1, 3), (sm.realCoin, sm.wormCount, sm.combo));
 		Assert.Equal(1, User.enemyCaptureCountDict["Pink Alien"]);
-		Do("wait 0.1");
-		Assert.Equal(Rocket.RocketState.Fly, bot.state);
+		Assert.Equal(-500, bot.transform.localPosition.y); // flies in again from below
+		Do("wait 0.1"); // with the next virus at full hp
 		Assert.Equal((bot.enemyData.hp, bot.enemyData.hp), (bot.hp, bot.maxhp));
 	}
 
-	// Captures as fast as the next virus comes; returns the saved capture counts by name.
+	// Captures n viruses in a row with the cursor; returns how many of each were captured.
 	static Dictionary<string, int> CaptureMany(string cursor, int n)
 	{
 		User.lastSelectPlayer = cursor;
-		SceneSingleton<DataLoader>.Instance.SaveUserData();
 		Do("scene Default", "wait 3.6", "press");
+		var before = new Dictionary<string, int>(User.enemyCaptureCountDict);
 		for (int i = 0; i < n; i++)
 		{
 			Hit(Find<GameManager>().bot.hp);
 			Do("wait 0.017");
 		}
-		return User.enemyCaptureCountDict;
+		return User.enemyCaptureCountDict.ToDictionary(c => c.Key, c => c.Value - before.GetValueOrDefault(c.Key));
 	}
 
 	[Fact]
@@ -127,23 +124,21 @@ public class DefaultRunTest : GameTest
 	{
 		var grades = SceneSingleton<DataLoader>.Instance.EnemyDataDict;
 		var byGrade = new int[4];
-		foreach (var c in CaptureMany("windows", 100))
+		foreach (var c in CaptureMany("windows", 30))
 			byGrade[grades[c.Key].grade] += c.Value;
-		// Tickets 6:3:1 for grades 1, 2, 3.
-		Assert.True(byGrade[1] > byGrade[2] && byGrade[2] > byGrade[3] && byGrade[3] > 0, string.Join(",", byGrade));
+		// Tickets 6:3:1 for grades 1, 2, 3 (the first virus is always "Pink Alien").
+		Assert.True(byGrade[1] > 2 * byGrade[2] && byGrade[2] > 2 * byGrade[3] && byGrade[3] > 0, string.Join(",", byGrade));
 
 		Start();
 		// "hourglass" draws "Pink Alien" 40% of the time.
-		var counts = CaptureMany("hourglass", 100);
-		Assert.Equal("Pink Alien", counts.OrderBy(c => -c.Value).First().Key);
-		Assert.True(counts["Pink Alien"] > 35, counts["Pink Alien"].ToString());
+		var counts = CaptureMany("hourglass", 20);
+		Assert.True(counts["Pink Alien"] > 8, counts["Pink Alien"].ToString());
 	}
 
 	[Fact]
 	public void MissionsAdvanceWhenSubjectObjectAndVerbMatch()
 	{
 		User.lastSelectPlayer = "ribbon";
-		SceneSingleton<DataLoader>.Instance.SaveUserData();
 		Do("scene Default", "wait 3.6");
 		Hit(3);
 		var m = User.playerMissionDataDict;

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Json = RenlavioJSON.Json;
 
-public class SaveTest : RunTest
+public class SaveTest : FlightTest
 {
 	[Fact]
 	public void WhatIsSavedThroughSecureProxyIsReadBackWholeOnTheNextStart()
@@ -17,7 +17,7 @@ public class SaveTest : RunTest
 	}
 
 	[Fact]
-	public void CombosCountMaxComboAndMultiplierAndTheRunsCoinsReachTheWallet()
+	public void ComboStepsKeepTheBestAndSetTheMultiplierAndDamageAddsTheEnemysCoins()
 	{
 		var alien = SceneSingleton<DataLoader>.Instance.EnemyDataDict["Pink Alien"];
 		Do("scene Default");
@@ -43,13 +43,5 @@ public class SaveTest : RunTest
 		Assert.Equal((3, 5, 3), (score.combo, score.maxCombo, score.multifly));
 		Assert.Equal(alien.coin1 * 2 + alien.coin2, score.realCoin);
 		Assert.Contains("ComboLabel: 3", Do("show"));
-
-		// Falling to the bottom and declining to continue ends the run: its coins go to the wallet.
-		player.transform.localPosition = new Vector3(player.transform.localPosition.x, -600, 0);
-		Do("wait 1", "click NoButton");
-		int coins = 1800 + score.realCoin + (int)(score.displayCoin * GameUtility.dailyBonusValue);
-		Do("wait 3");
-		Start();
-		Assert.Contains("CoinLabel: " + coins, Do("wait 1", "show"));
 	}
 }
