@@ -8,15 +8,12 @@ public static partial class Scenes
 	{
 		Add<NotificationCenter>("NotificationCenter");
 		Add<DataLoader>("DataLoader");
-		var ui = Add<UIRoot>("UIRoot").transform;
 		// The editor camera sees the whole outline at 2.5 level units a screen pixel:
 		// a tap at screen X Y lands at level (2.5 X, 2.5 Y - 900).
-		var uc = Go("UICamera", ui);
+		var uc = UI();
+		var ui = uc.transform.parent;
 		uc.transform.localPosition = new Vector3(1600, 0, -1000);
-		var c = uc.AddComponent<Camera>();
-		c.orthographic = true;
-		c.orthographicSize = 2.5f;
-		uc.AddComponent<UICamera>();
+		uc.GetComponent<Camera>().orthographicSize = 2.5f;
 
 		// InputController before BuilderManager, so a tap's release is seen in its own frame.
 		Add<InputController>("InputController");
@@ -30,19 +27,14 @@ public static partial class Scenes
 		// The level, in level units (screen pixels of the game).
 		var g = Go("Game").transform;
 		g.localScale = Vector3.one * (2f / 720);
-		Add<Camera>("Camera", g).orthographic = true;
-		GameObject Marker(string n, float x, float y)
-		{
-			var m = Go(n, g);
-			m.transform.localPosition = new Vector3(x, y, 0);
-			return m;
-		}
+		Add<Camera>("Camera", g);
+		GameObject Marker(string n, float x, float y) => At(Go(n, g).transform, x, y).gameObject;
 		bm.start = Marker("Start", 0, 0);
 		bm.end = Marker("End", 2400, 0);
 		bm.hurdleParent = Go("HurdleParent", g);
 		bm.coinParent = Go("CoinParent", g);
 		var lsb = Add<LevelSetBuilder>("LevelSetBuilder", g);
-		lsb.placementObjectParent = lsb.obstacleParent = bm.hurdleParent.transform;
+		lsb.placementObjectParent = bm.hurdleParent.transform;
 		lsb.supportParent = bm.coinParent.transform;
 
 		// The outline: taps land on its background collider, the finish is its right edge.
@@ -59,17 +51,13 @@ public static partial class Scenes
 		var p = Add<RocketPlayer>("RocketPlayer", g);
 		p.body = Go("body", p.transform);
 		p.particleSystem = Add<ParticleSystem>("Particle", p.transform);
-		p.gameObject.AddComponent<BoxCollider>().size = new Vector3(50, 50, 50);
+		Prefabs.Box(p.gameObject, 50);
 		p.gameObject.AddComponent<LogPosition>().positionList = new List<Vector3>();
 
 		// The enemy models EnemyDataMaker reads: each a root named by its mesh with the mesh as first child.
 		var models = Go("EnemyModels", null, false).transform;
-		var enemys = new List<GameObject>();
-		foreach (EnemyData e in Prefabs.enemies)
-		{
-			enemys.Add(Go(e.meshName, models));
-			Prefabs.Mesh(e.meshName, enemys[enemys.Count - 1].transform);
-		}
+		var enemys = Prefabs.enemies.ConvertAll(e => Go(e.meshName, models));
+		enemys.ForEach(m => Prefabs.Mesh(m.name, m.transform));
 		Add<EnemyDataMaker>("EnemyDataMaker").enemys = enemys.ToArray();
 	}
 }

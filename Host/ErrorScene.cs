@@ -9,19 +9,15 @@ public static partial class Scenes
 		Add<NotificationCenter>("NotificationCenter");
 		Add<DataLoader>("DataLoader");
 		Add<ADManager>("ADManager");
-		var root = Add<UIRoot>("UIRoot");
-		var cam = Go("UICamera", root.transform);
-		cam.AddComponent<Camera>().orthographic = true;
-		cam.AddComponent<UICamera>();
+		var root = UI().transform.parent;
 
-		var p = Add<UIErrorPanel>("UIErrorPanel", root.transform);
+		var p = Add<UIErrorPanel>("UIErrorPanel", root);
 		var t = p.transform;
 		p.sprite = Sprite("Background", t);
 		p.blackBackground = Sprite("BlackBackground", t);
 		Label("TitleLabel", t, "SCORE\nBEST\nKILL / BUG\nCOIN");
 		p.scoreLabel = Label("ScoreLabel", t);
-		p.notErrorScreenLabel = Label("NotErrorScreenLabel", t, "This is not an error. Your cursor has stopped.");
-		p.notErrorScreenLabel.transform.localPosition = new Vector3(700, 300, 0);
+		p.notErrorScreenLabel = At(Label("NotErrorScreenLabel", t, "This is not an error. Your cursor has stopped."), 700, 300);
 		var anim = p.gameObject.AddComponent<Animation>();
 		anim.clip = new AnimationClip { name = "ErrorPanelClose", length = 1f };
 		anim.playAutomatically = false;
@@ -29,23 +25,18 @@ public static partial class Scenes
 		// The buttons in a row; KeyButtonController moves its focus between them.
 		string[] names = { "AdsButton", "MainButton", "RetryButton", "ShareButton" };
 		string[] methods = { "OnMovieAdsButtonClicked", "OnMainButtonClicked", "OnRetryButtonClicked", "OnShareButtonClicked" };
-		var data = new EnabledPanelData { panel = p.gameObject, keyButtonDatas = new KeyButtonData[names.Length] };
+		var buttons = new GameObject[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			var b = Button(names[i], t, p, methods[i]);
-			b.transform.localPosition = new Vector3(-300 + 200 * i, -250, 0);
-			var s = b.gameObject.AddComponent<UISprite>();
+			var s = Btn(names[i], t, -300 + 200 * i, -250, (p, methods[i])).GetComponent<UISprite>();
 			s.width = 180;
 			s.height = 80;
-			data.keyButtonDatas[i] = new KeyButtonData { button = b.gameObject };
+			buttons[i] = s.gameObject;
 		}
-		p.adsButton = data.keyButtonDatas[0].button.GetComponent<UIButton>();
-		data.defaultKeyButton = data.keyButtonDatas[2].button;
-		data.defaultKeyButtons = new[] { data.keyButtonDatas[2].button, data.keyButtonDatas[1].button };
-		data.ConnectKeyButtonDatas();
+		p.adsButton = buttons[0].GetComponent<UIButton>();
 
-		var k = Add<KeyButtonController>("KeyButtonController", root.transform);
-		k.focusSprite = Sprite("FocusSprite", root.transform);
-		k.enabledPanelDataList = new List<EnabledPanelData> { data };
+		var k = Add<KeyButtonController>("KeyButtonController", root);
+		k.focusSprite = Sprite("FocusSprite", root);
+		k.enabledPanelDataList = new List<EnabledPanelData> { Keys(p.gameObject, new[] { buttons[2], buttons[1] }, buttons) };
 	}
 }

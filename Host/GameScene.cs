@@ -2,7 +2,6 @@
 // local positions are screen pixels, and the HUD and panels under "UIRoot".
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandIn;
 
 public static partial class Scenes
 {
@@ -33,7 +32,6 @@ public static partial class Scenes
 		var g = Go("Game").transform;
 		g.localScale = Vector3.one * scale;
 		var cam = Add<Camera>("Camera", g);
-		cam.orthographic = true;
 		cam.orthographicSize = 360 * scale;
 
 		var p = Add<RocketPlayer>("RocketPlayer", g);
@@ -43,14 +41,12 @@ public static partial class Scenes
 		Prefabs.Box(p.gameObject, 60);
 		var shield = Add<CursorShield>("CursorShield", p.transform);
 		shield.icon = Prefabs.Mesh("Icon", shield.transform);
-		shield.circle = Prefabs.Mesh("Circle", shield.transform);
 
 		RocketBot bot = tutorial ? Add<TutorialBot>("enemy", g, false) : Add<RocketBot>("enemy", g);
 		bot.transform.localPosition = new Vector3(600, 0, 0);
 		bot.body = Go("body", bot.transform);
 		foreach (EnemyData e in Prefabs.enemies)
-			if (bot.body.transform.Find(e.meshName) == null)
-				Prefabs.Mesh(e.meshName, bot.body.transform).SetActive(tutorial && e.name == "pink");
+			Prefabs.Mesh(e.meshName, bot.body.transform).SetActive(tutorial && e.name == "pink");
 		Prefabs.Box(bot.gameObject, 80);
 		gm.player = p;
 		gm.bot = bot;
@@ -62,15 +58,9 @@ public static partial class Scenes
 		em.errorDestroyEffect = Prefabs.errorDestroyEffect;
 		em.bugDestroyEffectPrefab = Prefabs.bugDestroyEffect;
 		em.wormDestroyEffectPrefab = Prefabs.wormDestroyEffect;
-		em.explosion3d = em.explosion3d1 = Prefabs.explosion;
-		em.explosionBug0 = em.explosionBug1 = Prefabs.explosionBug;
 
 		var lsb = Add<LevelSetBuilder>("LevelSetBuilder", g);
-		var placed = Go("PlacementObjects", g);
-		lsb.placementObjectParent = lsb.obstacleParent = lsb.supportParent = placed.transform;
-		lsb.obstaclePrefab = Prefabs.obstacle;
-		lsb.supportPrefab = Prefabs.support;
-		lsb.supportAdvPrefab = Prefabs.supportAdv;
+		lsb.placementObjectParent = lsb.supportParent = Go("PlacementObjects", g).transform;
 		lsb.levelSetEndPointPrefab = Prefabs.levelSetEndPoint;
 
 		// The opening: the virus rises ahead of the player (EnemyRise), and the bot starts where it ends.
@@ -82,55 +72,31 @@ public static partial class Scenes
 		op.animation = anim;
 		op.openingEnemy = Add<OpeningEnemy>("OpeningEnemy", opening.transform).gameObject;
 		op.openingEnemy.transform.localPosition = bot.transform.localPosition;
-		Prefabs.Mesh("pink_alien", op.openingEnemy.transform);
 
 		// Behind the player (d = -4 world units), sized in world units.
 		var collector = Add<PlacementObjectCollector>("PlacementObjectCollector");
 		collector.player = p;
-		collector.placementObjectParent = placed;
 		collector.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 20, 10);
 
 		// The UI.
-		var root = Add<UIRoot>("UIRoot");
-		root.activeHeight = 720;
-		root.transform.localScale = Vector3.one * (2f / 720);
-		var ui = root.transform;
-		var uiCam = Add<UICamera>("UICamera", ui);
-		var uc = uiCam.gameObject.AddComponent<Camera>();
-		uc.orthographic = true;
-		uc.orthographicSize = 1;
+		var uiCam = UI();
+		var ui = uiCam.transform.parent;
+		var root = ui.GetComponent<UIRoot>();
+		uiCam.GetComponent<Camera>().orthographicSize = 1;
 
 		var cc = Add<CameraController>("CameraController");
 		cc.uiRoot = root;
 		cc.gameCamera = cam;
-		cc.uiCamera = uiCam;
 		cc.target = p.gameObject;
 
-		UISprite S(string name, Transform parent, string sprite, float x = 0, float y = 0)
+		UISprite S(string name, Transform parent, string sprite, float x = 0, float y = 0) => At(Sprite(name, parent, sprite), x, y);
+		UILabel L(string name, Transform parent, string text, float x, float y) => At(Label(name, parent, text), x, y);
+		GameObject B(string name, Transform parent, MonoBehaviour target, string method, float x, float y)
 		{
-			var s = Sprite(name, parent, sprite);
-			s.atlas = Prefabs.atlas;
-			s.transform.localPosition = new Vector3(x, y, 0);
-			return s;
-		}
-		UILabel L(string name, Transform parent, string text, float x, float y)
-		{
-			var l = Label(name, parent, text);
-			l.transform.localPosition = new Vector3(x, y, 0);
-			return l;
-		}
-		var buttons = new List<UIButton>();
-		UIButton B(string name, Transform parent, MonoBehaviour target, string method, float x, float y)
-		{
-			var b = Button(name, parent, target, method);
-			b.transform.localPosition = new Vector3(x, y, 0);
-			var s = b.gameObject.AddComponent<UISprite>();
-			s.atlas = Prefabs.atlas;
-			s.spriteName = "button";
+			var s = Btn(name, parent, x, y, (target, method)).GetComponent<UISprite>();
 			s.width = 200;
 			s.height = 80;
-			buttons.Add(b);
-			return b;
+			return s.gameObject;
 		}
 
 		var uic = Add<UIController>("UIController", ui);
@@ -138,7 +104,7 @@ public static partial class Scenes
 		uic.vignetting = S("Vignetting", ui, "vignetting");
 		uic.damageScreenEffect = S("UIDamageEffect", ui, "damage_screen");
 		uic.damageScreenEffect.gameObject.AddComponent<UIDamageEffect>();
-		uic.pauseButton = B("PauseButton", ui, uic, "OnPauseButtonClicked", 580, 300);
+		uic.pauseButton = B("PauseButton", ui, uic, "OnPauseButtonClicked", 580, 300).GetComponent<UIButton>();
 
 		var hp = Add<HPGauge>("HPGauge", ui);
 		hp.player = p;
@@ -173,6 +139,7 @@ public static partial class Scenes
 		tracker.gameCamera = cam;
 		tracker.aimSprite = S("AimSprite", Go("Arrow", tracker.transform).transform, "aim_arrow", 0, 40);
 		tracker.targetSprite = S("TargetSprite", tracker.transform, "");
+		tracker.targetSprite.atlas = Prefabs.atlas;
 		tracker.distanceLabel = L("DistanceLabel", tracker.transform, "", 0, -50);
 
 		var virus = Add<NewVirusDetected>("NewVirusDetected", ui);
@@ -190,35 +157,24 @@ public static partial class Scenes
 		var pause = Add<PausePanel>("PausePanel", ui, false);
 		uic.pausePanel = pause.gameObject.AddComponent<UIPanel>();
 		L("PauseLabel", pause.transform, "PAUSE", 0, 200);
-		B("ResumeButton", pause.transform, uic, "OnResumeButtonClicked", 0, 60);
-		B("RestartButton", pause.transform, uic, "OnRestartButtonClicked", 0, -40);
-		B("HomeButton", pause.transform, uic, "OnHomeButtonClicked", 0, -140);
+		GameObject[] pb = { B("ResumeButton", pause.transform, uic, "OnResumeButtonClicked", 0, 60),
+			B("RestartButton", pause.transform, uic, "OnRestartButtonClicked", 0, -40),
+			B("HomeButton", pause.transform, uic, "OnHomeButtonClicked", 0, -140) };
 
 		var cont = Add<ContinuePanel>("ContinuePanel", ui, false);
 		L("ContinueLabel", cont.transform, "CONTINUE?", 0, 200);
 		cont.currentCoinLabel = L("CurrentCoinLabel", cont.transform, "", 0, 100);
 		cont.priceLabel = L("PriceLabel", cont.transform, "", 0, 40);
-		var yes = B("YesButton", cont.transform, cont, "OnYesButtonClicked", -120, -100);
-		cont.yesButtonSprite = yes.GetComponent<UISprite>();
-		cont.yesButtonCollider = yes.GetComponent<BoxCollider>();
-		B("NoButton", cont.transform, cont, "OnNoButtonClicked", 120, -100);
+		GameObject[] cb = { B("YesButton", cont.transform, cont, "OnYesButtonClicked", -120, -100),
+			B("NoButton", cont.transform, cont, "OnNoButtonClicked", 120, -100) };
 		uic.continuePanel = cont;
 
 		// Arrows and Return move through the pause and continue panels' buttons.
 		var keys = Add<KeyButtonController>("KeyButtonController", ui);
 		keys.focusSprite = S("FocusSprite", ui, "focus");
 		keys.focusSprite.gameObject.SetActive(false);
-		keys.enabledPanelDataList = new List<EnabledPanelData>();
-		foreach (var panel in new GameObject[] { pause.gameObject, cont.gameObject })
-		{
-			var data = new EnabledPanelData { panel = panel };
-			var list = buttons.FindAll(b => b.transform.parent == panel.transform);
-			data.keyButtonDatas = list.ConvertAll(b => new KeyButtonData { button = b.gameObject }).ToArray();
-			data.defaultKeyButton = list[0].gameObject;
-			data.defaultKeyButtons = new[] { list[0].gameObject };
-			data.ConnectKeyButtonDatas();
-			keys.enabledPanelDataList.Add(data);
-		}
+		keys.enabledPanelDataList = new List<EnabledPanelData> { Keys(pause.gameObject, new[] { pb[0] }, pb),
+			Keys(cont.gameObject, new[] { cb[0] }, cb) };
 
 		if (!tutorial)
 			return;
@@ -226,15 +182,11 @@ public static partial class Scenes
 		tm.player = p;
 		tm.tutorialBot = (TutorialBot)bot;
 		tm.pausePanel = pause;
-		tm.controlStep = Go("ControlStep", tm.transform);
 		string[] guides = { "Hold to fly up", "Let go to fly down", "Hold to pull up", "Let go to dive",
 			"Hold to climb", "Catch the virus!" };
-		tm.guides = System.Array.ConvertAll(guides, t => L("GuideLabel", tm.controlStep.transform, t, 0, 200).gameObject);
+		tm.guides = new GameObject[guides.Length];
 		for (int i = 0; i < guides.Length; i++)
-		{
-			tm.guides[i].name = "Guide" + (i + 1);
-			tm.guides[i].SetActive(false);
-		}
+			(tm.guides[i] = L("Guide" + (i + 1), tm.transform, guides[i], 0, 200).gameObject).SetActive(false);
 		tm.tutorialCompleteUI = L("TutorialCompleteLabel", tm.transform, "TUTORIAL COMPLETE", 0, 100).gameObject;
 		tm.tutorialCompleteUI.SetActive(false);
 		S("UIFinger", ui, "finger", 0, -200).gameObject.AddComponent<UIFinger>();

@@ -12,20 +12,15 @@ public static class Prefabs
 	const float px = 2f / 720;
 	public static UIAtlas atlas;
 	public static List<EnemyData> enemies;
-	public static GameObject obstacle, support, supportAdv, levelSetEndPoint, bitEffect, coinEffect,
-		errorDestroyEffect, bugDestroyEffect, wormDestroyEffect, explosion, explosionBug;
-
-	// Sprite names the code and the Host scenes use; the data files' names are added in Register.
-	static readonly string[] spriteNames = { "icon_coin", "tray_normal", "ui_window_graybg2", "frame", "vignetting",
-		"damage_screen", "button", "hp_gauge", "aim_arrow", "focus", "finger" };
+	public static GameObject support, levelSetEndPoint, bitEffect, coinEffect, errorDestroyEffect, bugDestroyEffect,
+		wormDestroyEffect;
 
 	public static void Register()
 	{
 		enemies = GameUtility.LoadFromResourcs<EnemyListData>("EnemyData/enemyListData").enemyDataList;
 		var goods = GameUtility.LoadFromResourcs<PlayerGoodsListData>("PlayerData/PlayerGoodsListData").playerGoodsDataList;
-		var names = new List<string>(spriteNames);
-		foreach (string o in new[] { "bgm", "sound", "push" })
-			names.AddRange(new[] { "option_" + o + "_on", "option_" + o + "_off" });
+		// The atlas holds the data files' sprites, the ones the code looks up in it.
+		var names = new List<string>();
 		foreach (EnemyData e in enemies)
 		{
 			names.Add(e.collectResource);
@@ -39,15 +34,13 @@ public static class Prefabs
 		Engine.Prefab("PlayerPrefabs/cursor_default", () => Mesh("cursor_default"));
 		atlas = Make<UIAtlas>(null, "Atlas", a => names.ForEach(n => a.spriteList.Add(new UISpriteData { name = n })));
 
-		obstacle = Make<Obstacle>("PlacementObject/Obstacle", "Obstacle", o =>
+		Make<Obstacle>("PlacementObject/Obstacle", "Obstacle", o =>
 		{
 			o.damageValue = 20;
-			o.shapes = new[] { Mesh("shape", o.transform) };
-			o.body = o.shapes[0];
 			Box(o.gameObject, 60 * px);
-		}).gameObject;
+		});
 		support = Pickup("Support", 10);
-		supportAdv = Pickup("SupportAdv", 5);
+		Pickup("SupportAdv", 5);
 		levelSetEndPoint = Make<LevelSetEndPoint>(null, "LevelSetEndPoint", e => { }).gameObject;
 
 		bitEffect = Make<BitEffect>(null, "BitEffect", Coin).gameObject;
@@ -60,8 +53,6 @@ public static class Prefabs
 		}).gameObject;
 		bugDestroyEffect = Fade("BugDestroyEffect", 2f);
 		wormDestroyEffect = Fade("WormDestroyEffect", 3f);
-		explosion = Make<ParticleSystem>(null, "Explosion", p => p.duration = 1f).gameObject;
-		explosionBug = Make<ParticleSystem>(null, "ExplosionBug", p => p.duration = 1f).gameObject;
 	}
 
 	// A prefab whose root holds a T, set up by init; registered under path unless it is null.
@@ -86,11 +77,9 @@ public static class Prefabs
 		return go;
 	}
 
-	public static BoxCollider Box(GameObject go, float size)
+	public static void Box(GameObject go, float size)
 	{
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = new Vector3(size, size, size);
-		return box;
+		go.AddComponent<BoxCollider>().size = Vector3.one * size;
 	}
 
 	static GameObject Pickup(string name, float value)
@@ -107,7 +96,6 @@ public static class Prefabs
 
 	static void Coin(CoinEffect c)
 	{
-		c.body = Mesh("body", c.transform);
 		Box(c.gameObject, 30 * px);
 	}
 

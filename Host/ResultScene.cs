@@ -6,27 +6,6 @@ using UnityStandIn;
 
 public static partial class Scenes
 {
-	static T At<T>(T c, float x, float y) where T : Component
-	{
-		c.transform.localPosition = new Vector3(x, y, 0);
-		return c;
-	}
-
-	// Makes go a button (with a sprite the keyboard focus frames) whose onClick runs the calls in order.
-	static UIButton Wire(GameObject go, params (MonoBehaviour t, string m)[] calls)
-	{
-		if (go.GetComponent<UISprite>() == null) go.AddComponent<UISprite>().spriteName = "button";
-		var b = go.AddComponent<UIButton>();
-		go.AddComponent<BoxCollider>();
-		foreach (var c in calls) b.onClick.Add(new EventDelegate(c.t, c.m));
-		return b;
-	}
-
-	static UIButton Btn(string name, Transform parent, float x, float y, params (MonoBehaviour, string)[] calls)
-	{
-		return At(Wire(Go(name, parent), calls), x, y);
-	}
-
 	// A scroll view: NGUI keeps it on a clipping panel, with a scroll bar.
 	static UIScrollView Scroll(Transform parent, float x, float y, float w, float h)
 	{
@@ -38,20 +17,12 @@ public static partial class Scenes
 		return s;
 	}
 
-	static UIProgressBar Progress(Transform t, string title, out UILabel titleLabel, out UILabel value, out UILabel percent)
+	static UIProgressBar Progress(Transform t, string title, out UILabel value, out UILabel percent)
 	{
-		titleLabel = At(Label("ProgressTitle", t, title), -200, 280);
+		At(Label("ProgressTitle", t, title), -200, 280);
 		value = At(Label("ProgressValue", t), -50, 280);
 		percent = At(Label("ProgressPercent", t), 50, 280);
 		return At(Add<UIProgressBar>("ProgressBar", t), 150, 280);
-	}
-
-	static EnabledPanelData Keys(GameObject panel, GameObject[] defaults, params GameObject[] buttons)
-	{
-		var d = new EnabledPanelData { panel = panel, defaultKeyButton = defaults[0], defaultKeyButtons = defaults };
-		d.keyButtonDatas = System.Array.ConvertAll(buttons, b => new KeyButtonData { button = b });
-		d.ConnectKeyButtonDatas();
-		return d;
 	}
 
 	static PublicPopupData Popup(string name, string title, string script, string b1, string a1, string b2 = null, string a2 = "")
@@ -74,12 +45,7 @@ public static partial class Scenes
 		sound.bgmAudioSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.effectAudioSource = sound.gameObject.AddComponent<AudioSource>();
 
-		var root = Add<UIRoot>("UIRoot");
-		root.transform.localScale = Vector3.one * (2f / 720);
-		var r = root.transform;
-		var cam = Go("UICamera", r);
-		cam.AddComponent<Camera>().orthographic = true;
-		cam.AddComponent<UICamera>();
+		var r = UI().transform.parent;
 
 		// Built early so it hears the first panels' Enabled posts; its panel list is set at the end.
 		var keys = Add<KeyButtonController>("KeyButtonController", r);
@@ -92,14 +58,12 @@ public static partial class Scenes
 		black.blackScreenSprite.gameObject.SetActive(false);
 
 		var rc = Add<UIResultController>("UIResultController", r);
-		rc.blackScreenPanel = black.panel;
 		Add<MissionManager>("MissionManager");
 
 		var desk = At(Add<UIDasktopPanel>("UIDasktopPanel", r), 0, 330);
 		var t = desk.transform;
 		desk.desktopPanelSprite = Sprite("DesktopPanelSprite", t, "frame");
 		desk.backgroundSprite = Sprite("BackgroundSprite", t, "frame");
-		At(Sprite("CoinIcon", t, "icon_coin"), 460, 0);
 		desk.coinLabel = At(Label("CoinLabel", t), 520, 0);
 		desk.bonusLabel = At(Label("BonusLabel", t), 300, 0);
 		desk.coinDecreaseLabel = At(Label("CoinDecreaseLabel", t), 520, 0);
@@ -136,9 +100,6 @@ public static partial class Scenes
 		var pcp = Panel("NewPlayerCollectionPanel").AddComponent<PlayerCollectionPanel>();
 		t = pcp.transform;
 		pcp.scrollView = Scroll(t, -200, 0, 420, 500);
-		pcp.dragScrollView = At(Add<UIDragScrollView>("DragArea", t), -200, 0);
-		pcp.dragScrollView.scrollView = pcp.scrollView;
-		pcp.dragScrollView.gameObject.AddComponent<BoxCollider>();
 		pcp.paddingX = -150;
 		pcp.paddingY = 200;
 		pcp.spaceX = 100;
@@ -147,10 +108,10 @@ public static partial class Scenes
 		pcp.selectedPlayerNameLabel = At(Label("SelectedPlayerName", t), 250, 90);
 		pcp.selectedPlayerDescriptionLabel = At(Label("SelectedPlayerDescription", t), 250, 20);
 		pcp.selectedplayerEffectLabel = At(Label("SelectedPlayerEffect", t), 250, -60);
-		pcp.selectButton = Btn("SelectButton", t, 180, -200, (pcp, "OnSelectButtonClicked"));
+		var select = Btn("SelectButton", t, 180, -200, (pcp, "OnSelectButtonClicked"));
 		pcp.shareButton = Btn("CursorShareButton", t, 320, -200, (pcp, "OnShareButtonClicked"));
 		var pcClose = Btn("CursorCloseButton", t, 420, 260, (pcp, "OnPlayerCollectionPanelCloseButtonClicked"));
-		pcp.progressBar = Progress(t, "Cursors", out pcp.progressTitleLabel, out pcp.progressValueLabel, out pcp.progressLabel);
+		pcp.progressBar = Progress(t, "Cursors", out pcp.progressValueLabel, out pcp.progressLabel);
 		pcp.collectionItemPrefab = Engine.Prefab(null, () =>
 		{
 			var it = Add<PlayerCollectionItem>("PlayerCollectionItem");
@@ -158,7 +119,6 @@ public static partial class Scenes
 			it.gameObject.AddComponent<UISprite>().spriteName = "white_padding";
 			it.gameObject.AddComponent<UIDragScrollView>();
 			it.button = Wire(it.gameObject, (it, "OnPlayerCollectionButtonClicked"));
-			it.blackgroudSprite = Sprite("Background", s, "collection_bg");
 			it.displaySprite = Sprite("Display", s);
 			it.displaySprite.atlas = Prefabs.atlas;
 			it.descriptionLabel = At(Label("Name", s), 0, -40);
@@ -168,15 +128,12 @@ public static partial class Scenes
 			return it.gameObject;
 		});
 		keyData.Add(Keys(pcp.gameObject, new[] { pcp.scrollView.gameObject, tabs[0].gameObject },
-			With(pcp.scrollView.gameObject, pcp.selectButton.gameObject, pcp.shareButton.gameObject, pcClose.gameObject)));
+			With(pcp.scrollView.gameObject, select.gameObject, pcp.shareButton.gameObject, pcClose.gameObject)));
 
 		// Virus collection: the list by grade and the picked virus's details.
 		var vp = Panel("CollectionPanel").AddComponent<CollectionPanel>();
 		t = vp.transform;
 		vp.scrollView = Scroll(t, -150, 0, 420, 500);
-		vp.dragScrollView = At(Add<UIDragScrollView>("DragArea", t), -150, 0);
-		vp.dragScrollView.scrollView = vp.scrollView;
-		vp.dragScrollView.gameObject.AddComponent<BoxCollider>();
 		vp.enemySprite = At(Sprite("EnemySprite", t), 250, 170);
 		vp.enemyNameLabel = At(Label("EnemyName", t), 250, 90);
 		vp.captureCountLabel = At(Label("CaptureCount", t), 250, 50);
@@ -186,7 +143,7 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++) vp.starSprites[i] = Sprite("Star" + (i + 1), stars, "star");
 		vp.collectionShareButton = Btn("VirusShareButton", t, 250, -200, (vp, "OnCollectionShareButtonClicked"));
 		var vpClose = Btn("VirusCloseButton", t, 420, 260, (vp, "OnCollectionCloseButtonClicked"));
-		vp.progressBar = Progress(t, "Viruses", out vp.progressTitleLabel, out vp.progressValueLabel, out vp.progressLabel);
+		vp.progressBar = Progress(t, "Viruses", out vp.progressValueLabel, out vp.progressLabel);
 		vp.collectionItemPrefab = Engine.Prefab(null, () =>
 		{
 			var it = Add<CollectionItemHorizontal>("CollectionItem");
@@ -210,7 +167,7 @@ public static partial class Scenes
 		var mp = Panel("MissionPanel").AddComponent<MissionPanel>();
 		t = mp.transform;
 		mp.scrollview = Scroll(t, 0, 0, 640, 460);
-		mp.progressBar = Progress(t, "Missions", out mp.progressTitleLabel, out mp.progressValueLabel, out mp.progressLabel);
+		mp.progressBar = Progress(t, "Missions", out mp.progressValueLabel, out mp.progressLabel);
 		mp.missionItemPrefab = Engine.Prefab(null, () =>
 		{
 			var it = Add<MissionItem>("MissionItem");
@@ -244,7 +201,6 @@ public static partial class Scenes
 		sc.todayKillBestLabel = killLabels[3];
 		sc.todayKillTotalLabel = killLabels[4];
 		sc.todayKillAverageLabel = killLabels[5];
-		stat.gameCenterSprite = At(Sprite("GameCenterSprite", t, "google_play"), -100, -200);
 		stat.gameCenterButtons = new UIButton[4];
 		for (int i = 0; i < 4; i++)
 			stat.gameCenterButtons[i] = Btn((i % 2 == 0 ? "RankingButton_" : "AchievementButton_") + (i < 2 ? "google" : "apple"), t,
@@ -295,7 +251,7 @@ public static partial class Scenes
 		rp.dragScrollView = Add<UIDragScrollView>("DragArea", t);
 		rp.dragScrollView.scrollView = rs;
 		rp.dragScrollView.gameObject.AddComponent<BoxCollider>();
-		rp.resultLabel = rc.resultLabel = At(Label("ResultLabel", rs.transform), 0, 180);
+		rp.resultLabel = At(Label("ResultLabel", rs.transform), 0, 180);
 		rp.resultShareLabel = Wire(Label("ResultShareLabel", rs.transform, "[Share]").gameObject,
 			(rc, "OnShareButtonClicked"), (rp, "OnResultShareButtonClicked")).GetComponent<UILabel>();
 		rp.statisticsLabel = Label("StatisticsLabel", rs.transform);
@@ -347,7 +303,7 @@ public static partial class Scenes
 		var yp = Add<YTop10Panel>("YTop10Panel", r, false);
 		t = yp.transform;
 		yp.codeLabel = Wire(At(Label("CodeLabel", t, "Tap to type a code"), 0, 40).gameObject, (yp, "OnCodeLabelButtonClicked")).GetComponent<UILabel>();
-		yp.submitButton = Btn("SubmitButton", t, -80, -60, (yp, "OnSubmitButtonClicked"));
+		Btn("SubmitButton", t, -80, -60, (yp, "OnSubmitButtonClicked"));
 		Btn("CancelButton", t, 80, -60, (yp, "OnCancelLabelButtonClicked"));
 		rc.ytop10Panel = yp;
 		var wp = Add<WaitingPanel>("WaitingPanel", r);
@@ -373,9 +329,8 @@ public static partial class Scenes
 		rc.creditPanel = cr.gameObject.AddComponent<UIPanel>();
 		At(Label("CreditLabel", t, "Credits\nThanks for playing!"), 0, 100);
 		cr.quaratiaButton = Btn("QuaratiaButton", t, -100, -100, (cr, "OnQuaratiaButtonClicked"));
-		cr.increaseCoinButton = Btn("IncreaseCoinButton", t, 100, -100, (cr, "OnIncreaseCoinButtonClicked"));
-		keyData.Add(Keys(cr.gameObject, new[] { cr.quaratiaButton.gameObject, cr.increaseCoinButton.gameObject },
-			cr.quaratiaButton.gameObject, cr.increaseCoinButton.gameObject));
+		var coin = Btn("IncreaseCoinButton", t, 100, -100, (cr, "OnIncreaseCoinButtonClicked")).gameObject;
+		keyData.Add(Keys(cr.gameObject, new[] { cr.quaratiaButton.gameObject, coin }, cr.quaratiaButton.gameObject, coin));
 
 		// The popup drops in from above; its data are the popups the code names.
 		var pp = Add<UIPublicPopupPanel>("UIPublicPopupPanel", r);

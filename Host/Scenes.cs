@@ -4,7 +4,7 @@ using UnityStandIn;
 
 public static partial class Scenes
 {
-	/// Registers the scenes in build order ("Result" first) and the prefabs under their Resources paths.
+	// Registers the scenes in build order ("Result" first) and the prefabs under their Resources paths.
 	public static void Register()
 	{
 		Prefabs.Register();
@@ -30,6 +30,12 @@ public static partial class Scenes
 		return Go(name, parent, active).AddComponent<T>();
 	}
 
+	static T At<T>(T c, float x, float y) where T : Component
+	{
+		c.transform.localPosition = new Vector3(x, y, 0);
+		return c;
+	}
+
 	public static UILabel Label(string name, Transform parent, string text = "")
 	{
 		var label = Add<UILabel>(name, parent);
@@ -44,12 +50,38 @@ public static partial class Scenes
 		return sprite;
 	}
 
-	/// A button whose onClick runs target.method, as the inspector wires it.
-	public static UIButton Button(string name, Transform parent, MonoBehaviour target, string method)
+	// Makes go a button (with a sprite the keyboard focus frames) whose onClick runs the calls in order.
+	static UIButton Wire(GameObject go, params (MonoBehaviour t, string m)[] calls)
 	{
-		var button = Add<UIButton>(name, parent);
-		button.gameObject.AddComponent<BoxCollider>();
-		if (target != null) button.onClick.Add(new EventDelegate(target, method));
-		return button;
+		if (go.GetComponent<UISprite>() == null) go.AddComponent<UISprite>().spriteName = "button";
+		var b = go.AddComponent<UIButton>();
+		go.AddComponent<BoxCollider>();
+		foreach (var c in calls) b.onClick.Add(new EventDelegate(c.t, c.m));
+		return b;
+	}
+
+	static UIButton Btn(string name, Transform parent, float x, float y, params (MonoBehaviour, string)[] calls)
+	{
+		return At(Wire(Go(name, parent), calls), x, y);
+	}
+
+	// A panel's buttons for KeyButtonController, linked by where they sit; the first active default takes the focus.
+	static EnabledPanelData Keys(GameObject panel, GameObject[] defaults, params GameObject[] buttons)
+	{
+		var d = new EnabledPanelData { panel = panel, defaultKeyButton = defaults[0], defaultKeyButtons = defaults };
+		d.keyButtonDatas = System.Array.ConvertAll(buttons, b => new KeyButtonData { button = b });
+		d.ConnectKeyButtonDatas();
+		return d;
+	}
+
+	// NGUI's UIRoot, scaled now as it scales itself on Awake (Keys reads the buttons' world places while
+	// the scene is built), and its "UICamera", whose camera clicks and taps go through.
+	static UICamera UI()
+	{
+		var root = Add<UIRoot>("UIRoot").transform;
+		root.localScale = Vector3.one * (2f / 720);
+		var c = Add<UICamera>("UICamera", root);
+		c.gameObject.AddComponent<Camera>();
+		return c;
 	}
 }

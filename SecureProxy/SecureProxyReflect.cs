@@ -1,6 +1,6 @@
+// The game's SecureProxy.dll: the user data and score steps SecureProxyBridge calls by reflection.
 using UnityEngine;
 
-// The game's SecureProxy.dll: the user data and score steps SecureProxyBridge calls by reflection.
 public class SecureProxyReflect
 {
 	const string KEY = "userData";

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -32,7 +31,7 @@ namespace RenlavioJSON
 		{
 			protected override List<MemberInfo> GetSerializableMembers(Type type)
 			{
-				return type.GetFields(BindingFlags.Public | BindingFlags.Instance).Cast<MemberInfo>().ToList();
+				return new List<MemberInfo>(type.GetFields(BindingFlags.Public | BindingFlags.Instance));
 			}
 		}
 	}
