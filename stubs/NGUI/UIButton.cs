@@ -21,13 +21,11 @@ public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public Color defaultColor = Color.white, disabledColor = Color.gray;
-	public string mNormalSprite;
 
 	// Shown on the button's sprite at once.
 	public string normalSprite
 	{
-		get => mNormalSprite;
-		set { mNormalSprite = value; UISprite s = GetComponent<UISprite>(); if (s) s.spriteName = value; }
+		set { UISprite s = GetComponent<UISprite>(); if (s) s.spriteName = value; }
 	}
 
 	void OnClick()

@@ -11,9 +11,7 @@ public class UIProgressBar : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
 	public UIProgressBar verticalScrollBar;
-	static readonly float[] px = { 0, .5f, 1, 0, .5f, 1, 0, .5f, 1 }, py = { 1, 1, 1, .5f, .5f, .5f, 0, 0, 0 };
-
-	// The content's widgets in this object's local space.
+	// The content's widgets (each centred on its position) in this object's local space.
 	public Bounds bounds
 	{
 		get
@@ -24,9 +22,8 @@ public class UIScrollView : MonoBehaviour
 			foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
 			{
 				Vector3 k = w.transform.lossyScale, c = w.transform.position - transform.position;
-				Vector3 size = new Vector3(w.width * k.x / s.x, w.height * k.y / s.y);
-				c = new Vector3(c.x / s.x + (.5f - px[(int)w.pivot]) * size.x, c.y / s.y + (.5f - py[(int)w.pivot]) * size.y);
-				if (first) b = new Bounds(c, size); else b.Encapsulate(new Bounds(c, size));
+				var wb = new Bounds(new Vector3(c.x / s.x, c.y / s.y), new Vector3(w.width * k.x / s.x, w.height * k.y / s.y));
+				if (first) b = wb; else b.Encapsulate(wb);
 				first = false;
 			}
 			return b;

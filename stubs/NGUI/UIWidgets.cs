@@ -10,19 +10,17 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-	public Pivot pivot = Pivot.Center;
+	public enum Pivot { Center }
+	public Pivot pivot;
 	public Color color = Color.white;
-	public int mWidth = 100, mHeight = 100;
-	public virtual int width { get => mWidth; set => mWidth = value; }
+	public int width = 100, mHeight = 100;
 	public virtual int height { get => mHeight; set => mHeight = value; }
 	public override float alpha { get => color.a; set => color.a = value; }
 }
 
 public class UILabel : UIWidget
 {
-	public string mText = "";
-	public string text { get => mText; set => mText = value; }
+	public string text = "";
 	public int fontSize = 20;
 	// Grows by one line of fontSize per line of text, as a label that resizes its height.
 	public override int height => text.Split('\n').Length * fontSize;

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Finished }
 
 	public class ShowOptions
 	{
@@ -14,17 +14,16 @@ namespace UnityEngine.Advertisements
 	{
 		public static bool isSupported => true;
 		public static bool isInitialized { get; private set; }
-		public static void Initialize(string gameId, bool testMode = false)
+		public static void Initialize(string gameId)
 		{
 			isInitialized = true;
 			Debug.Log("Advertisement: initialized for game " + gameId);
 		}
-		public static bool IsReady(string placementId = null) => isInitialized;
-		public static void Show(ShowOptions options) => Show(null, options);
-		public static void Show(string placementId = null, ShowOptions options = null)
+		public static bool IsReady(string placementId) => isInitialized;
+		public static void Show(string placementId, ShowOptions options)
 		{
 			Debug.Log("Advertisement: rewarded video " + placementId + " played to the end");
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			options.resultCallback?.Invoke(ShowResult.Finished);
 		}
 	}
 }

@@ -5,15 +5,14 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length;
-		public AudioClip(string name, float length = 0f) { this.name = name; this.length = length; }
+		public AudioClip(string name) { this.name = name; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
-		public void Play() { if (clip != null) Console.Error.WriteLine("sound: " + clip.name); }
+		public void Play() => PlayOneShot(clip);
 		public void PlayOneShot(AudioClip c) { if (c != null) Console.Error.WriteLine("sound: " + c.name); }
 	}
 }

@@ -13,8 +13,11 @@ namespace UnityEngine
 		public bool Intersects(Bounds o) =>
 			min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 
-		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public void SetMinMax(Vector3 lo, Vector3 hi) { extents = (hi - lo) * 0.5f; center = lo + extents; }
+		public void Encapsulate(Bounds b)
+		{
+			Vector3 lo = Vector3.Min(min, b.min), hi = Vector3.Max(max, b.max);
+			extents = (hi - lo) * 0.5f;
+			center = lo + extents;
+		}
 	}
 }

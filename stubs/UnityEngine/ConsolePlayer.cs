@@ -34,8 +34,8 @@ namespace UnityStandIn
 					if (i < 0) { output.WriteLine("usage: send NAME METHOD"); return; }
 					Send(arg.Substring(0, i), arg.Substring(i + 1), output);
 					break;
-				case "press": Input.held = Input.down = true; break;
-				case "release": Input.held = false; Input.up = true; break;
+				case "press": Input.Press(true); break;
+				case "release": Input.Press(false); break;
 				case "key":
 					if (!Enum.TryParse(arg, true, out KeyCode k)) { output.WriteLine("unknown key: " + arg); return; }
 					Input.keysUp.Add(k);
@@ -44,9 +44,9 @@ namespace UnityStandIn
 				case "tap":
 					var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0);
-					Input.held = Input.down = true;
+					Input.Press(true);
 					Engine.Frame();
-					Input.held = false; Input.up = true;
+					Input.Press(false);
 					break;
 				case "type": if (!TouchScreenKeyboard.Type(arg)) output.WriteLine("no keyboard is open"); break;
 				case "scene": Application.LoadLevel(arg); break;
@@ -60,7 +60,7 @@ namespace UnityStandIn
 		{
 			// "NAME#N" picks the N-th active object of that name (items a list made share one name).
 			int n = name.LastIndexOf('#');
-			var g = n < 0 ? GameObject.Find(name) : Engine.world.Where(o => !o.destroyed && o.activeInHierarchy && o.name == name.Substring(0, n)).Skip(int.Parse(name.Substring(n + 1)) - 1).FirstOrDefault();
+			var g = n < 0 ? GameObject.Find(name) : Engine.Live().Where(o => o.name == name.Substring(0, n)).Skip(int.Parse(name.Substring(n + 1)) - 1).FirstOrDefault();
 			if (g == null) output.WriteLine("no active object: " + name);
 			else if (!g.components.OfType<MonoBehaviour>().Any(m => Engine.Has(m, method))) output.WriteLine("nothing on " + name + " takes " + method);
 			else g.SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
@@ -69,10 +69,10 @@ namespace UnityStandIn
 		static void Show(TextWriter output)
 		{
 			output.WriteLine("scene: " + Application.loadedLevelName);
-			var live = Engine.world.Where(g => !g.destroyed && g.activeInHierarchy).ToList();
+			var live = Engine.Live().ToList();
 			foreach (var g in live)
 				foreach (var c in g.components.Where(c => c.GetType().Name == "UILabel"))
-					output.WriteLine(Path(g.transform) + ": " + (c.GetType().GetProperty("text")?.GetValue(c) as string ?? "").Replace("\n", "\\n"));
+					output.WriteLine(Path(g.transform) + ": " + (c.GetType().GetField("text")?.GetValue(c) as string ?? "").Replace("\n", "\\n"));
 			output.WriteLine("buttons: " + string.Join(", ", live.Where(g => g.components.Any(c => c.GetType().Name == "UIButton" && ((Behaviour)c).enabled)).Select(g => g.name)));
 		}
 

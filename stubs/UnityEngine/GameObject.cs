@@ -61,25 +61,14 @@ namespace UnityEngine
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			Collect(l, includeInactive);
-			return l.ToArray();
-		}
-		void Collect<T>(List<T> l, bool inactive)
-		{
-			if (!inactive && !activeInHierarchy) return;
-			l.AddRange(components.OfType<T>());
-			foreach (var c in transform.children) c.gameObject.Collect(l, inactive);
-		}
+		public T[] GetComponentsInChildren<T>() => Engine.Live(Engine.Tree(this)).SelectMany(g => g.components).OfType<T>().ToArray();
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy) return;
 			bool any = false;
 			foreach (var c in components.ToArray())
-				if (c is MonoBehaviour m && !m.destroyed) any |= Engine.Call(m, methodName, value, true);
+				if (c is MonoBehaviour m && !m.destroyed) any |= Engine.Call(m, methodName, value);
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
@@ -87,9 +76,8 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			var parts = name.Split('/');
-			foreach (var g in Engine.world)
+			foreach (var g in Engine.Live())
 			{
-				if (g.destroyed || !g.activeInHierarchy) continue;
 				var t = g.transform;
 				int i = parts.Length - 1;
 				while (i >= 0 && t != null && t.name == parts[i]) { t = t._parent; i--; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { Backspace = 8, Return = 13, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
 	public struct Touch { }
 
 	public static class Input
@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly HashSet<string> buttonsUp = new HashSet<string>();
 		public static Vector3 mousePosition;
 		public static Touch[] touches => new Touch[0];
-		public static int touchCount => 0;
 
 		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
@@ -24,6 +23,7 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) => 0f;
 		public static string[] GetJoystickNames() => new string[0];
 
+		internal static void Press(bool on) { held = on; down |= on; up |= !on; }
 		internal static void EndFrame() { down = up = false; keysUp.Clear(); buttonsUp.Clear(); }
 		internal static void Clear() { EndFrame(); held = false; mousePosition = Vector3.zero; }
 	}

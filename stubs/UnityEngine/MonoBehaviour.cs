@@ -6,11 +6,10 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+	public sealed class WaitForEndOfFrame { }
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal string name;
@@ -64,7 +63,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Start(routine, null);
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
-			var e = Engine.Invoke(this, methodName, value, false, out bool found) as IEnumerator;
+			var e = Engine.Invoke(this, methodName, value, out bool found) as IEnumerator;
 			if (e != null) return Start(e, methodName);
 			if (!found) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
@@ -100,7 +99,7 @@ namespace UnityEngine
 			foreach (var i in invokes.ToArray())
 			{
 				if (i.owner.destroyed) invokes.Remove(i);
-				else if (Engine.frame >= i.frame && Engine.Time >= i.at) { invokes.Remove(i); Engine.Call(i.owner, i.method, null, false); }
+				else if (Engine.frame >= i.frame && Engine.Time >= i.at) { invokes.Remove(i); Engine.Call(i.owner, i.method); }
 			}
 		}
 	}

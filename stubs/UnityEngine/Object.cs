@@ -27,31 +27,32 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object o) => Engine.Kill(o);
 		public static void DontDestroyOnLoad(Object o)
 		{
-			var g = o as GameObject ?? (o as Component)?.gameObject;
+			var g = Go(o);
 			if (g != null) g.transform.root.gameObject.keep = true;
 		}
+
+		static GameObject Go(Object o) => o as GameObject ?? (o as Component)?.gameObject;
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static Object Instantiate(Object original)
 		{
-			var src = original as GameObject ?? (original as Component)?.gameObject;
+			var src = Go(original);
 			if (src == null) return (Object)original.MemberwiseClone();
 			var map = new Dictionary<Object, Object>();
-			var pairs = new List<Component>();
-			var copy = CopyTree(src, null, map, pairs);
-			for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
+			var copy = CopyTree(src, null, map);
+			foreach (var p in map) if (p.Key is Component) CopyFields(p.Key, p.Value, map);
 			copy.name = src.name + "(Clone)";
 			Engine.RefreshTree(copy);
 			return map[original];
 		}
 
-		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> pairs)
+		// Components' public fields (a Transform's placement too) are copied after the whole tree exists.
+		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			var g = new GameObject(src.name) { layer = src.layer, _active = src._active };
 			Transform s = src.transform, t = g.transform;
 			map[src] = g;
 			map[s] = t;
-			t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale;
 			if (parent != null) { t._parent = parent; parent.children.Add(t); }
 			foreach (var c in src.components)
 			{
@@ -59,28 +60,15 @@ namespace UnityEngine
 				var n = g.Create(c.GetType());
 				if (c is Behaviour b) ((Behaviour)n)._enabled = b._enabled;
 				map[c] = n;
-				pairs.Add(c); pairs.Add(n);
 			}
-			foreach (var ch in s.children) CopyTree(ch.gameObject, t, map, pairs);
+			foreach (var ch in s.children) CopyTree(ch.gameObject, t, map);
 			return g;
-		}
-
-		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
-		static FieldInfo[] Serialized(Type t)
-		{
-			if (fieldCache.TryGetValue(t, out var fs)) return fs;
-			var l = new List<FieldInfo>();
-			for (var b = t; b != null && b != typeof(Component) && b != typeof(Behaviour) && b != typeof(MonoBehaviour) && b != typeof(object); b = b.BaseType)
-				foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && ((int)f.Attributes & 0x80) == 0 && (f.IsPublic || f.GetCustomAttributes().Any(a => a.GetType().Name == "SerializeField")))
-						l.Add(f);
-			return fieldCache[t] = l.ToArray();
 		}
 
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
 		{
-			foreach (var f in Serialized(from.GetType()))
-				if (Copy(f.FieldType, f.GetValue(from), map, depth, out var v)) f.SetValue(to, v);
+			foreach (var f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (!f.IsInitOnly && Copy(f.FieldType, f.GetValue(from), map, depth, out var v)) f.SetValue(to, v);
 		}
 
 		static bool Copy(Type t, object v, Dictionary<Object, Object> map, int depth, out object r)
@@ -122,15 +110,9 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type t)
 		{
-			var l = new List<Object>();
-			foreach (var g in Engine.world)
-			{
-				if (g.destroyed || !g.activeInHierarchy) continue;
-				if (t.IsInstanceOfType(g)) l.Add(g);
-				foreach (var c in g.components) if (t.IsInstanceOfType(c)) l.Add(c);
-			}
-			var a = Array.CreateInstance(t, l.Count);
-			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
+			var l = Engine.Live().SelectMany(g => g.components).Where(t.IsInstanceOfType).ToArray();
+			var a = Array.CreateInstance(t, l.Length);
+			Array.Copy(l, a, l.Length);
 			return (Object[])a;
 		}
 	}

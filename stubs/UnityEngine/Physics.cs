@@ -42,7 +42,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 point;
 		public float distance;
-		public Transform transform => collider?.transform;
 	}
 
 	public static class LayerMask
@@ -54,14 +53,7 @@ namespace UnityEngine
 	{
 		internal static HashSet<long> touching = new HashSet<long>();
 
-		static List<Collider> Colliders()
-		{
-			var l = new List<Collider>();
-			foreach (var g in Engine.world)
-				if (!g.destroyed && g.activeInHierarchy)
-					foreach (var c in g.components) if (c is Collider k && k.enabled) l.Add(k);
-			return l;
-		}
+		static List<Collider> Colliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider>().Where(k => k.enabled).ToList();
 
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity)
 		{

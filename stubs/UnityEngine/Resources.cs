@@ -15,8 +15,6 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
 
-		internal static void Clear() => prefabs.Clear();
-
 		// Read anew on each call, so a file the game writes (the level builder's save) is found at once.
 		static Dictionary<string, string> Files()
 		{

@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 }
 
@@ -22,19 +20,17 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string userName => "Player";
-			public string id => "0";
 			public void Authenticate(Action<bool> callback)
 			{
 				authenticated = true;
-				Console.Error.WriteLine("social: signed in as " + userName);
+				Console.Error.WriteLine("social: signed in as Player");
 				callback?.Invoke(true);
 			}
 		}
 
 		public static ILocalUser localUser { get; private set; } = new LocalUser();
-		public static readonly Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
-		public static readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
+		static readonly Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
+		static readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
 
 		internal static void Reset() { localUser = new LocalUser(); Scores.Clear(); Progress.Clear(); }
 

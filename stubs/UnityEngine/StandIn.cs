@@ -23,7 +23,7 @@ namespace UnityStandIn
 		{
 			foreach (var g in world.Concat(assets)) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			world.Clear(); assets.Clear(); toDestroy.Clear(); scenes.Clear(); Exceptions.Clear();
-			Coroutine.all.Clear(); MonoBehaviour.invokes.Clear(); Physics.touching.Clear(); Resources.Clear();
+			Coroutine.all.Clear(); MonoBehaviour.invokes.Clear(); Physics.touching.Clear(); Resources.prefabs.Clear();
 			loading = buildingPrefab = QuitRequested = false;
 			frame = 0; scene = pendingScene = -1;
 			Input.Clear(); TouchScreenKeyboard.Current = null; Social.Reset(); UnityEngine.Random.InitState(0);
@@ -55,14 +55,13 @@ namespace UnityStandIn
 		{
 			frame++;
 			var objs = world.ToArray();
-			ForEach<MonoBehaviour>(objs, b => { if (b.on && !b.started) { b.started = true; if (Invoke(b, "Start", null, false, out _) is System.Collections.IEnumerator e) b.StartCoroutine(e); } });
-			ForEach<MonoBehaviour>(objs, b => { if (b.on && b.started) Call(b, "Update", null, false); });
+			ForEach<MonoBehaviour>(objs, b => { if (b.on && !b.started) { b.started = true; if (Invoke(b, "Start", null, out _) is System.Collections.IEnumerator e) b.StartCoroutine(e); } });
+			ForEach<MonoBehaviour>(objs, b => { if (b.on && b.started) Call(b, "Update"); });
 			ForEach<ClipPlayer>(objs, b => { if (b.on) b.Tick(); });
-			ForEach<MonoBehaviour>(objs, b => { if (b.on && b.started) Call(b, "LateUpdate", null, false); });
 			MonoBehaviour.RunInvokes();
 			Coroutine.Resume(false);
 			Physics.Triggers();
-			ForEach<MonoBehaviour>(world.ToArray(), b => { if (b.on) Call(b, "OnGUI", null, false); });
+			ForEach<MonoBehaviour>(world.ToArray(), b => { if (b.on) Call(b, "OnGUI"); });
 			Coroutine.Resume(true);
 			var dead = toDestroy.ToArray();
 			toDestroy.Clear();
@@ -71,12 +70,14 @@ namespace UnityStandIn
 			Input.EndFrame();
 		}
 
+		// The live, active objects of the scene (or of a snapshot of it), checked as they are reached.
+		internal static IEnumerable<GameObject> Live(IEnumerable<GameObject> objs = null) => (objs ?? world).Where(g => !g.destroyed && g.activeInHierarchy);
+
 		static void ForEach<T>(GameObject[] objs, Action<T> a) where T : Behaviour
 		{
-			foreach (var g in objs)
-				if (!g.destroyed && g.activeInHierarchy)
-					foreach (var c in g.components.ToArray())
-						if (c is T b && !b.destroyed) a(b);
+			foreach (var g in Live(objs))
+				foreach (var c in g.components.ToArray())
+					if (c is T b && !b.destroyed) a(b);
 		}
 
 		internal static void Load(int index)
@@ -90,7 +91,7 @@ namespace UnityStandIn
 			Activate(world.ToArray());
 		}
 
-		static List<GameObject> Tree(GameObject g, List<GameObject> l = null)
+		internal static List<GameObject> Tree(GameObject g, List<GameObject> l = null)
 		{
 			l ??= new List<GameObject>();
 			l.Add(g);
@@ -110,16 +111,18 @@ namespace UnityStandIn
 		{
 			var g = c.gameObject;
 			if (loading || g.asset || c.destroyed || !(c is Behaviour b)) return;
-			bool act = g.activeInHierarchy;
 			var m = b as MonoBehaviour;
-			if (act && !b.awoken) { b.awoken = true; if (m != null) Call(m, "Awake", null, false); }
-			bool should = act && b._enabled && !b.destroyed && g.activeInHierarchy;
-			if (should != b.on)
-			{
-				b.on = should;
-				if (m != null) Call(m, should ? "OnEnable" : "OnDisable", null, false); else b.Enabled(should);
-			}
+			if (g.activeInHierarchy && !b.awoken) { b.awoken = true; if (m != null) Call(m, "Awake"); }
+			// Awake may have deactivated or destroyed it.
+			bool should = b._enabled && !b.destroyed && g.activeInHierarchy;
+			if (should != b.on) Switch(b, should);
 			if (!g.activeInHierarchy) m?.StopAllCoroutines();
+		}
+
+		static void Switch(Behaviour b, bool on)
+		{
+			b.on = on;
+			if (b is MonoBehaviour m) Call(m, on ? "OnEnable" : "OnDisable"); else b.Enabled(on);
 		}
 
 		internal static void Kill(Object o)
@@ -139,12 +142,12 @@ namespace UnityStandIn
 
 		static void Off(Component c)
 		{
-			if (c is Behaviour b && b.on) { b.on = false; if (b is MonoBehaviour m) Call(m, "OnDisable", null, false); else b.Enabled(false); }
+			if (c is Behaviour b && b.on) Switch(b, false);
 		}
 
 		static void Gone(Component c)
 		{
-			if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.awoken) Call(m, "OnDestroy", null, false); }
+			if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.awoken) Call(m, "OnDestroy"); }
 			c.destroyed = true;
 		}
 
@@ -160,13 +163,13 @@ namespace UnityStandIn
 
 		internal static bool Has(MonoBehaviour m, string name) => Methods(m.GetType(), name).Length > 0;
 
-		internal static bool Call(MonoBehaviour m, string name, object value, bool message)
+		internal static bool Call(MonoBehaviour m, string name, object value = null)
 		{
-			Invoke(m, name, value, message, out bool found);
+			Invoke(m, name, value, out bool found);
 			return found;
 		}
 
-		internal static object Invoke(MonoBehaviour m, string name, object value, bool message, out bool found)
+		internal static object Invoke(MonoBehaviour m, string name, object value, out bool found)
 		{
 			var ms = Methods(m.GetType(), name);
 			found = ms.Length > 0;

@@ -3,14 +3,11 @@ namespace UnityEngine
 {
 	public enum TextureFormat { RGB24 = 3 }
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }

@@ -12,7 +12,10 @@ namespace UnityEngine
 		public Vector3 localPosition, localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Matrix4x4 localToWorldMatrix => _parent == null ? Matrix4x4.TRS(localPosition, localRotation, localScale) : _parent.localToWorldMatrix * Matrix4x4.TRS(localPosition, localRotation, localScale);
+		public Matrix4x4 localToWorldMatrix
+		{
+			get { var m = Matrix4x4.TRS(localPosition, localRotation, localScale); return _parent == null ? m : _parent.localToWorldMatrix * m; }
+		}
 		public Vector3 position
 		{
 			get => _parent == null ? localPosition : _parent.localToWorldMatrix.MultiplyPoint3x4(localPosition);
