@@ -173,7 +173,7 @@ public class CollectionPanel : MonoBehaviour
             position.z = -10;
             
             position.x = -220;
-            position.y = i * 50;
+            position.y = i * -50;
             
             collectionItem.transform.localPosition = position;
         }
@@ -184,6 +184,8 @@ public class CollectionPanel : MonoBehaviour
         int captureCount = userData.GetEnemyCaptureCount(lastItemName);
         
         Debug.Log("                     lastItemName : " + lastItemName + "   captureCount : " + captureCount);
+        currentEnemyData = lastData;
+        currentCollectionItem = collectionItemList.Find(item => item.enemyData == lastData);
         SetEnemyInfo(lastData, captureCount);
 
         maxCollectCount = enemyListData.enemyDataList.Count;
@@ -276,8 +278,7 @@ public class CollectionPanel : MonoBehaviour
 	public void OnCollectionShareButtonClicked()
 	{
 		Dictionary<string, object> userInfo = new Dictionary<string, object>();
-		// Both are null until an item has been clicked, because opening the panel sets only the
-		// displayed info.
+		// The displayed enemy: the last selected one from opening, then the clicked item.
 		userInfo.Add("collectionItem", currentCollectionItem);
 		userInfo.Add("enemyData", currentEnemyData);
 
@@ -286,8 +287,6 @@ public class CollectionPanel : MonoBehaviour
 
 	void On_CollectionItem_Clicked(Notification notification)
 	{
-        SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.Sound_Button_Clicked);
-
 		CollectionItem collectionItem = (CollectionItem)notification.userInfo["collectionItem"];
 		EnemyData eData = collectionItem.enemyData;
 

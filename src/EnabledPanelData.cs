@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 [Serializable]
 public class EnabledPanelData
@@ -106,9 +107,10 @@ public class EnabledPanelData
 			keyButtonData.up = GetUp(go, buttonList);
 			keyButtonData.down = GetDown(go, buttonList);
 		}
-		// The final sort orders buttons by localPosition.y, largest first.
+		// The final sort orders buttons by localPosition.y, largest first; OrderBy is stable, so
+		// each row keeps its left-to-right order.
 		buttonDataShortList.Sort(SortByLeftRight);
-		buttonDataShortList.Sort(SortByTopBottom);
+		buttonDataShortList = buttonDataShortList.OrderBy(k => k, Comparer<KeyButtonData>.Create(SortByTopBottom)).ToList();
 		this.keyButtonDatas = buttonDataShortList.ToArray();
 	}
 

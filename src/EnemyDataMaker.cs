@@ -33,9 +33,9 @@ public class EnemyDataMaker : MonoBehaviour
 			EnemyData data = new EnemyData();
 
 			data.meshName = go.name;
-			data.materialName = t.gameObject.GetComponent<Renderer>().material.name;
-			// Renderer.material returns an instance named "<asset> (Instance)"; stripping the
-			// suffix leaves the asset name.
+			// sharedMaterial is the asset itself, so no instance is made; a name that still carries
+			// the instance suffix is stripped to the asset name.
+			data.materialName = t.gameObject.GetComponent<Renderer>().sharedMaterial.name;
 			data.materialName = data.materialName.Replace(" (Instance)", string.Empty);
 			data.position = t.localPosition;
 			data.scale = t.localScale;

@@ -166,12 +166,12 @@ public class GoogleAnalytics : SceneSingleton<GoogleAnalytics>
 					string label = (string)eventDict["label"];
 					long value = (long)eventDict["value"];
 
-					ga.LogEvent(category, action, label, value);
+					if (ga != null) ga.LogEvent(category, action, label, value);
 				}
 				else
 				{
 					string title = (string)eventDict["title"];
-					ga.LogScreen(title);
+					if (ga != null) ga.LogScreen(title);
 				}
 
 				eventPool.RemoveAt(0);

@@ -190,6 +190,7 @@ public class KeyButtonController : MonoBehaviour
     {
         currentPanelName = enabledGameObject.name;
         currentPanel = enabledGameObject;
+        enabledScrollView = null;
 
         if(enabledList.Contains(enabledGameObject))
         {
@@ -304,7 +305,7 @@ public class KeyButtonController : MonoBehaviour
                         }
                     }
                 }
-                else
+                else if(currentEnabledPanelData.keyButtonDatas.Length > 0)
                     SetButtonFocusSprite(currentEnabledPanelData.keyButtonDatas[0].button);
             }
 
@@ -434,16 +435,14 @@ public class KeyButtonController : MonoBehaviour
             return enabledPanelDataDict[scrollView.gameObject];
         else
         {
-            // With no children, keyButtonDatas is empty and data.panel stays unset, so the
-            // caller's data.panel.name throws.
             EnabledPanelData data = new EnabledPanelData();
 
+            data.panel = scrollView.gameObject;
             data.keyButtonDatas = new KeyButtonData[scrollView.transform.childCount ];
             Debug.Log(scrollView.transform.childCount);
             for(int i = 0; i < scrollView.transform.childCount; i++)
             {
                 Transform child = scrollView.transform.GetChild(i);
-                data.panel = scrollView.gameObject;
                 data.keyButtonDatas[i] = new KeyButtonData();
                 data.keyButtonDatas[i].button = child.gameObject;
             }
@@ -570,7 +569,7 @@ public class KeyButtonController : MonoBehaviour
     void OnKeyUpReturn()
     {
         // Only the first onClick delegate runs, and only when the button is active. An empty
-        // onClick throws, and the catch turns that into a log line.
+        // onClick or a throwing handler is logged as an error with its exception.
         UIButton button = currentKeyButtonData.button.GetComponent<UIButton>();
         UIScrollView scrollView = currentKeyButtonData.button.GetComponent<UIScrollView>();
 
@@ -588,9 +587,9 @@ public class KeyButtonController : MonoBehaviour
                     button.onClick[0].Execute();
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-                Debug.Log(button);   
+                Debug.LogError(button + " : " + e);
             }
         }
         else if(scrollView != null)

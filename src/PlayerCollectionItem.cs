@@ -44,6 +44,9 @@ public class PlayerCollectionItem : MonoBehaviour {
 	public void Set(PlayerGoodsData playerGoodsData) {
 
 		this.playerGoodsData = playerGoodsData;
+		isBlank = false;
+		displaySprite.gameObject.SetActive(true);
+		descriptionLabel.gameObject.SetActive(true);
 
 		// A missing sprite logs an error and leaves the label and new tag untouched.
 		UISpriteData spriteData = displaySprite.atlas.GetSprite(playerGoodsData.collectSpriteName);

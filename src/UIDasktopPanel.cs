@@ -43,7 +43,7 @@ public class UIDasktopPanel : MonoBehaviour {
 
 	}
     
-    void State()
+    void Start()
     {
         bonusLabel.text = "bonus\\n+" + (int)(GameUtility.dailyBonusValue * 100);
     }

@@ -164,7 +164,11 @@ public class UIPublicPopupPanel : MonoBehaviour
 
         // Set(popupData) runs first so scriptLabel already holds the template; the "###"
         // replacement and reward action then override what it wrote.
-        if (popupName == "mission_complete")
+        if (popupName == "newcharacter")
+        {
+            scriptLabel.text = scriptLabel.text.Replace("###", ((PlayerGoodsData)popupDict["playerGoodsData"]).name);
+        }
+        else if (popupName == "mission_complete")
         {
             var missionData = (MissionData)popupDict["missionData"];
             scriptLabel.text = scriptLabel.text.Replace("###", missionData.description1);
@@ -205,7 +209,7 @@ public class UIPublicPopupPanel : MonoBehaviour
         }
         else if (actionStr.Contains("reward"))
         {
-            actionStr.Replace("reward:", string.Empty);
+            actionStr = actionStr.Replace("reward:", string.Empty);
 
             var actionParam = actionStr.Split(':');
             var rewardType = actionParam[0];
@@ -506,10 +510,10 @@ public class UIPublicPopupPanel : MonoBehaviour
         // "popup:" action opens at once instead of being queued behind this one.
         yield return StartCoroutine("HideCoroutine");
 
-        ButtonAction(currentPublicPopupData.button1Action);
         var userInfo = new Dictionary<string, object>();
         userInfo.Add("publicPopupData", currentPublicPopupData);
         userInfo.Add("popupDict", currentPopupDict);
+        ButtonAction(currentPublicPopupData.button1Action);
 
         SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.PublicPopupPanel_Button1_Clicked, userInfo);
 
@@ -522,10 +526,10 @@ public class UIPublicPopupPanel : MonoBehaviour
     {
         yield return StartCoroutine("HideCoroutine");
 
-        ButtonAction(currentPublicPopupData.button2Action);
         var userInfo = new Dictionary<string, object>();
         userInfo.Add("publicPopupData", currentPublicPopupData);
         userInfo.Add("popupDict", currentPopupDict);
+        ButtonAction(currentPublicPopupData.button2Action);
 
         SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.PublicPopupPanel_Button2_Clicked, userInfo);
         ShowPopupFromQueue();
@@ -534,11 +538,11 @@ public class UIPublicPopupPanel : MonoBehaviour
     void On_NewCharacter_Unlocked(Notification notification)
     {
         var playerGoodsData = (PlayerGoodsData)notification.userInfo["playerGoodsData"];
-        ShowPopup("newcharacter");
-        // This runs after ShowPopup, so the "###" replacement only lands on the visible text when
-        // no popup was already open; a queued "newcharacter" popup is later set from its data and
-        // keeps the raw "###".
-        scriptLabel.text = scriptLabel.text.Replace("###", playerGoodsData.name);
+        // The name goes with the popup, so a queued one gets it when it is shown.
+        var popupDict = new Dictionary<string, object>();
+        popupDict.Add("name", "newcharacter");
+        popupDict.Add("playerGoodsData", playerGoodsData);
+        ShowPopup(popupDict);
     }
 
     void On_UIResultController_MissionComplete(Notification notification)

@@ -75,16 +75,24 @@ public class ExtrasTest : GameTest
 	{
 		Do("wait 1", "click OkayButton");
 		var pp = Find<UIPublicPopupPanel>();
+		var center = SceneSingleton<NotificationCenter>.Instance;
+		var clicked = new System.Collections.Generic.List<string>();
+		center.AddObserver(n => clicked.Add(((PublicPopupData)n.userInfo["publicPopupData"]).name), Message.PublicPopupPanel_Button2_Clicked);
 		pp.ShowPopup("review1");
 		pp.ShowPopup("not_enough_coin");
+		center.PostNotification(Message.NewCharacter_Unlocked, new System.Collections.Generic.Dictionary<string, object> {
+			{ "playerGoodsData", SceneSingleton<DataLoader>.Instance.PlayerGoodsListData["ribbon"] } });
 		Do("wait 0.5");
 		Assert.DoesNotContain("Not enough coins", Do("show"));
 		Do("click PopupButton2", "wait 0.5");
+		Assert.Equal(new[] { "review1" }, clicked);
 		Assert.Contains("Script: Would you rate it\\nin the store?", Do("show"));
 		Do("click PopupButton1", "wait 0.5");
 		var screen = Do("show");
 		Assert.Contains("Script: Not enough coins.\\nThe gacha takes 1000.", screen);
 		Assert.DoesNotContain("PopupButton2", screen);
+		Do("click PopupButton1", "wait 0.5");
+		Assert.Contains("Script: New cursor unlocked!\\nribbon", Do("show"));
 		Do("click PopupButton1", "wait 0.5");
 		Assert.False(pp.isShow);
 		Assert.Equal(0, PlayerPrefs.GetInt("review"));

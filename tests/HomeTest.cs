@@ -41,6 +41,7 @@ public class HomeTest : GameTest
 		Assert.True(Shown("DailyBonusPanel"));
 		Assert.Equal("ui_window_graybg2", GameObject.Find("Day1").GetComponent<UISprite>().spriteName);
 		Assert.Equal(0.1f, GameUtility.dailyBonusValue, 3);
+		Assert.Contains("BonusLabel: bonus\\n+10\n", Do("show"));
 		Do("click OkayButton", "wait 0.5");
 		Assert.False(Shown("DailyBonusPanel"));
 		Do("scene Result", "wait 1");
@@ -114,6 +115,12 @@ public class HomeTest : GameTest
 
 		Do("click PlayerCollectionItem#1");
 		Assert.False(Shown("CursorNew"));
+		// A blank cell taken again for a cursor shows it and takes clicks.
+		var blank = UnityEngine.Object.FindObjectsOfType<PlayerCollectionItem>().First(i => i.isBlank);
+		blank.Set(SceneSingleton<DataLoader>.Instance.PlayerGoodsListData["windows"]);
+		blank.Unlocked(User.playerDataDict["windows"]);
+		Do("click PlayerCollectionItem#11");
+		Assert.True(blank.selected.activeSelf && blank.descriptionLabel.gameObject.activeSelf);
 		Do("click PlayerCollectionItem#2");
 		Start();
 		Assert.Equal("androboy", User.lastSelectPlayer);
@@ -136,9 +143,11 @@ public class HomeTest : GameTest
 		Assert.Contains("CollectionItem(Clone)/Name: Root Kit", screen);
 		Assert.Contains("CollectionItem(Clone)/CaptureCount: 2", screen);
 		Assert.Equal(8, screen.Split('\n').Count(l => l.EndsWith("CollectionItem(Clone)/Name: ???")));
-		var byRow = UnityEngine.Object.FindObjectsOfType<CollectionItem>().OrderBy(i => i.transform.localPosition.y).Select(i => i.enemyData.grade);
-		Assert.Equal(new[] { 3, 3, 2, 2, 2, 2, 1, 1, 1, 1 }, byRow);
+		var topDown = UnityEngine.Object.FindObjectsOfType<CollectionItem>().OrderByDescending(i => i.transform.localPosition.y).Select(i => i.enemyData.grade);
+		Assert.Equal(new[] { 3, 3, 2, 2, 2, 2, 1, 1, 1, 1 }, topDown);
 		Assert.True(Shown("VirusNew"));
+		// Share before any pick: the virus on show.
+		Assert.Contains("Caught Pink Alien", Printed.During(() => Do("click VirusShareButton")));
 
 		Do("click CollectionItem(Clone)#9");
 		screen = Do("show");
