@@ -201,7 +201,7 @@ public class ScoreManager : SceneSingleton<ScoreManager> {
 		
 		
 		
-		resultScoreData.SetData (score, combo, wormCount, realReaultCoin,bugCount);
+		resultScoreData.SetData (score, maxCombo, wormCount, realReaultCoin,bugCount);
 		allTimeScoreData = GameUtility.LoadFromPlayerPrefs<ScoreData>("allTimeScoreData");
 		todayScoreData = GameUtility.LoadFromPlayerPrefs<ScoreData>("todayScoreData");
 		lastScoreData = GameUtility.LoadFromPlayerPrefs<ScoreData>("scoreData");
@@ -217,8 +217,8 @@ public class ScoreManager : SceneSingleton<ScoreManager> {
 		
 		// The dayCount stamps come after SetData so a stale day is detected before today's record
 		// is overwritten.
-		allTimeScoreData.SetData(score,combo,wormCount,realReaultCoin,bugCount);
-		todayScoreData.SetData(score,combo,wormCount,realReaultCoin,bugCount);
+		allTimeScoreData.SetData(score,maxCombo,wormCount,realReaultCoin,bugCount);
+		todayScoreData.SetData(score,maxCombo,wormCount,realReaultCoin,bugCount);
 		
 		resultScoreData.dayCount = currentDayCount;
 		todayScoreData.dayCount = currentDayCount;

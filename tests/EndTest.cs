@@ -133,6 +133,14 @@ public class EndTest : GameTest
 	}
 
 	[Fact]
+	public void TheRunsBestComboIsSavedThoughTheFallResetIt()
+	{
+		Do("scene Default", "wait 5.5", "click NoButton", "wait 0.5"); // 5 at the start, 0 at the bottom
+		Assert.Equal(5, GameUtility.LoadFromPlayerPrefs<ScoreData>("scoreData").currentCombo);
+		Assert.Equal(5, GameUtility.LoadFromPlayerPrefs<ScoreData>("allTimeScoreData").maxCombo);
+	}
+
+	[Fact]
 	public void ByteStringsShowTheLargestUnitFrom1024()
 	{
 		Assert.Equal("0 Bytes", GameUtility.GetResultByteString(0));
