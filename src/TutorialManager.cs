@@ -83,7 +83,10 @@ public class TutorialManager : MonoBehaviour {
         Debug.Log(lastCount);
         if (n == 0)
             Debug.Break();
-        if (n == 1)
+        // A step reached out of order gets no setup, so the reset below keeps the last step's saved
+        // start (step 3 saves step 1's start itself while step 1 was never reached).
+        bool inOrder = lastCount + 1 == n || lastCount == n;
+        if (n == 1 && inOrder)
         {
             // A near-zero pitch holds the action until the wait coroutine sees the expected input
             // and restores 1.
@@ -96,7 +99,7 @@ public class TutorialManager : MonoBehaviour {
             ShowGuide(0);
             LogGoogleAnalytics("start", n);
         }
-        else if (n == 2)
+        else if (n == 2 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(1610, 281, 0);
@@ -120,7 +123,7 @@ public class TutorialManager : MonoBehaviour {
                 LogGoogleAnalytics("start", n);
             }
         }
-        else if (n == 4)
+        else if (n == 4 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(2440f, 130, 0);
@@ -130,7 +133,7 @@ public class TutorialManager : MonoBehaviour {
             ShowGuide(2);
             LogGoogleAnalytics("start", n);
         }
-        else if (n == 6)
+        else if (n == 6 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(3132, 80, 0);
@@ -140,7 +143,7 @@ public class TutorialManager : MonoBehaviour {
             ShowGuide(3);
             LogGoogleAnalytics("start", n);
         }
-        else if (n == 8)
+        else if (n == 8 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(4100, -55, 0);
@@ -188,7 +191,7 @@ public class TutorialManager : MonoBehaviour {
         // Moving on by one, or hitting the current step again, keeps progress. Anything else
         // restores the saved state, for example lastCount 4 with n = 6. Steps with no setup above
         // still advance lastCount.
-        if (lastCount + 1 == n || lastCount == n)
+        if (inOrder)
         {
             // "end" is logged for the step just finished, and only when moving on.
             if (lastCount + 1 == n)

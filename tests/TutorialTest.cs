@@ -33,5 +33,14 @@ public class TutorialTest : GameTest
 		Assert.Equal(new Vector3(903, 125, 0), PlayerAt);
 		Assert.Equal(1, Find<TutorialManager>().lastCount);
 		Assert.Contains("Guide2: Let go to fly down", Do("press", "wait 1.5", "show"));
+
+		// Pressed at once after step 2, the flight passes over step 3 and reaches step 4: not step
+		// 4's start but step 2's, flying on.
+		Start();
+		string s = Do("scene Default Tutorial", "wait 4.6", "press", "wait 1.5", "release", "wait 0.1", "press", "wait 0.1",
+			"release", "wait 1.5", "show");
+		Assert.Equal(2, Find<TutorialManager>().lastCount);
+		Assert.True(PlayerAt.x < 1700, PlayerAt.ToString());
+		Assert.DoesNotContain("Guide3", s);
 	}
 }
