@@ -125,9 +125,9 @@ public class NewVirusDetected : MonoBehaviour {
 
 		isPlaying = false;
 
-		// Only one queued item is replayed here; its own coroutine dequeues the next, draining the
-		// queue one alert at a time.
-		if (notificationQueue.Count > 0) {
+		// Queued items are replayed until one starts an alert (a known enemy's create starts none);
+		// that alert's own coroutine dequeues the next, draining the queue one alert at a time.
+		while (notificationQueue.Count > 0 && !isPlaying) {
 			Notification notification = notificationQueue.Dequeue();
 
 			Debug.Log(notification.message);

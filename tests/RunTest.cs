@@ -136,6 +136,16 @@ public class DefaultRunTest : GameTest
 	}
 
 	[Fact]
+	public void CapturesQueuedBehindTheFirstAlertAreShownInTurn()
+	{
+		// Both caught while the first virus is announced: when its turn comes, the second virus's
+		// arrival finds it known already and announces nothing; its capture is shown all the same.
+		CaptureMany("windows", 2);
+		Assert.Contains("VirusLabel: [Pink Alien]\\nCaptured", Do("wait 3", "show"));
+		Assert.Contains("VirusLabel: [Green Slime]\\nCaptured", Do("wait 2.5", "show"));
+	}
+
+	[Fact]
 	public void MissionsAdvanceWhenSubjectObjectAndVerbMatch()
 	{
 		User.lastSelectPlayer = "ribbon";
