@@ -10,6 +10,7 @@ public class UIScoreUp : MonoBehaviour {
 
 	public float multipleTime;
 	public int multipleDirection = 1;
+	Vector3 multipleLabelPosition;
 	
 	void Awake()
 	{
@@ -25,6 +26,7 @@ public class UIScoreUp : MonoBehaviour {
 		}
 		
 		player = SceneSingleton<GameManager>.Instance.player;
+		multipleLabelPosition = multipleLabel.transform.localPosition;
 	}
 	
 	void Update()
@@ -61,6 +63,7 @@ public class UIScoreUp : MonoBehaviour {
 	void ShowMultipleLabel()
 	{
 		multipleLabel.enabled = true;
+		multipleLabel.transform.localPosition = multipleLabelPosition;
 		// Resetting the timer keeps the label visible for another full second after each event.
 		multipleTime = 0f;
 	}

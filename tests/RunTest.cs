@@ -105,6 +105,15 @@ public class DefaultRunTest : GameTest
 		Assert.Equal((bot.enemyData.hp, bot.enemyData.hp), (bot.hp, bot.maxhp));
 	}
 
+	[Fact]
+	public void PowerUpShowsAtItsPlaceHoweverLongTheRunWent()
+	{
+		Do("scene Default", "wait 3.6");
+		Hit(3);
+		var up = Find<UIScoreUp>().multipleLabel;
+		Assert.Equal(("Power Up!", 100f), (up.text, up.transform.localPosition.y));
+	}
+
 	// Captures n viruses in a row with the cursor; returns how many of each were captured.
 	static Dictionary<string, int> CaptureMany(string cursor, int n)
 	{
