@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Follows the target's position plus an offset, and mirrors the target's own active flag.
+/// Follows the target's position plus an offset, and mirrors the target's own active flag on its
+/// children.
 /// </summary>
 public class TargetFollow : MonoBehaviour {
 	public GameObject target;
@@ -11,8 +12,10 @@ public class TargetFollow : MonoBehaviour {
 	void Update () {
 		transform.position = target.transform.position;
 		transform.localPosition += revision;
-		// Once this object deactivates itself, Update stops running, so it will not reactivate
-		// when the target does.
-		gameObject.SetActive(target.activeSelf);
+		// The children, not this object, take the flag: this one stays active, so Update goes on and
+		// shows them again when the target comes back.
+		foreach (Transform child in transform) {
+			child.gameObject.SetActive(target.activeSelf);
+		}
 	}
 }

@@ -114,6 +114,24 @@ public class DefaultRunTest : GameTest
 		Assert.Equal(("Power Up!", 100f), (up.text, up.transform.localPosition.y));
 	}
 
+	[Fact]
+	public void FollowerHidesWithItsTargetAndShowsAgainWhereItComesBack()
+	{
+		var target = new GameObject("target");
+		var follower = new GameObject("follower").AddComponent<TargetFollow>();
+		follower.target = target;
+		var look = new GameObject("look");
+		look.transform.parent = follower.transform;
+		target.SetActive(false);
+		Do("wait 0.1");
+		Assert.False(look.activeInHierarchy);
+		target.SetActive(true);
+		target.transform.position = new Vector3(5, 0, 0);
+		Do("wait 0.1");
+		Assert.True(look.activeInHierarchy);
+		Assert.Equal(5, look.transform.position.x);
+	}
+
 	// Captures n viruses in a row with the cursor; returns how many of each were captured.
 	static Dictionary<string, int> CaptureMany(string cursor, int n)
 	{
