@@ -291,8 +291,8 @@ public class Rocket : MonoBehaviour
 
         while (true)
         {
-            // With a zero time this divides by zero; with equal scales totalScale is 0, accumScale
-            // never exceeds it, and the loop does not end.
+            // With a zero time this divides by zero; with equal scales totalScale is 0 and the
+            // first step, 0, already reaches it.
             float deltaScale = totalScale * GameUtility.deltaTime / time;
             accumScale += deltaScale;
 
@@ -306,7 +306,7 @@ public class Rocket : MonoBehaviour
             transform.localScale = currentScale;
 
             // Checked before yielding, so the last step can overshoot until the snap below.
-            if (accumScale > totalScale)
+            if (accumScale >= totalScale)
             {
                 break;
             }

@@ -223,8 +223,7 @@ public class RocketBot : Rocket
 
     protected void ApplyScale()
     {
-        // Scale tracks remaining health: hp 1 of 3 shrinks the bot to 0.33. At hp 0 target and
-        // origin can be equal, which leaves ScaleCoroutine running.
+        // Scale tracks remaining health: hp 1 of 3 shrinks the bot to 0.33.
         float per = (float)hp / (float)maxhp;
 
         Dictionary<string, object> dictionary = new Dictionary<string, object> ();

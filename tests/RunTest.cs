@@ -66,6 +66,20 @@ public class DefaultRunTest : GameTest
 		Assert.True(r.forceFlip);
 	}
 
+	static System.Collections.IEnumerator Then(Coroutine c, System.Action a) { yield return c; a(); }
+
+	[Fact]
+	public void ScalingARocketToTheSizeItHasEnds()
+	{
+		Do("scene Default", "wait 0.1");
+		var bot = Find<RocketBot>();
+		var to = new Dictionary<string, object> { ["targetScale"] = bot.transform.localScale.x, ["time"] = 0.2f };
+		bool ended = false;
+		bot.StartCoroutine(Then(bot.StartCoroutine("ScaleCoroutine", to), () => ended = true));
+		Do("wait 0.3");
+		Assert.True(ended);
+	}
+
 	[Fact]
 	public void AddScoreCarriesEach1024IntoTheNextUnit()
 	{
