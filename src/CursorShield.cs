@@ -110,11 +110,17 @@ public class CursorShield : MonoBehaviour
 
     private void On_RocketPlayer_Immortal_Start(Notification notification)
     {
+        // A show or hide still running is stopped with its scale step, so no two run at once.
+        StopCoroutine("ShowAnimationCoroutine");
+        StopCoroutine("HideAnimationCoroutine");
+        StopCoroutine("ScaleCoroutine");
         StartCoroutine("ShowAnimationCoroutine");
     }
 
     private void On_RocketPlayer_Immortal_Finish(Notification notification)
     {
+        StopCoroutine("ShowAnimationCoroutine");
+        StopCoroutine("ScaleCoroutine");
         StartCoroutine("HideAnimationCoroutine");
     }
 

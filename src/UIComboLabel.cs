@@ -13,6 +13,9 @@ public class UIComboLabel : MonoBehaviour {
 
     void On_ScoreManager_ComboUp(Notification notification)
     {
+        // A pop still running is stopped with its scale step; the new one starts from where it is.
+        StopCoroutine("ScaleUpDownAnimation");
+        StopCoroutine("ScaleCoroutine");
         StartCoroutine("ScaleUpDownAnimation");
     }
 
