@@ -385,6 +385,8 @@ public class RocketPlayer : Rocket
         StartCoroutine("HPCoroutine");
         
         StartCoroutine("ReachBottomCheckCoroutine");
+        // As the other callers do, the drain is stopped for the immunity, which restarts it.
+        StopCoroutine("HPCoroutine");
         StartCoroutine("ImmortalCoroutine");
         StartCoroutine("ForceCancelInput");
         state = RocketState.Fly;
