@@ -183,7 +183,8 @@ public class Rocket : MonoBehaviour
         int quadrant = GetQuadrant(dir);
         if (quadrant == 1)
         {
-            forceFlip = false;
+            // Within 3 degrees of straight up a flag set on the last call stays.
+            forceFlip = forceFlip && Vector3.Angle(dir, Vector3.up) < 3;
         }
         else if (quadrant == 2)
         {
