@@ -86,7 +86,6 @@ public class UIErrorPanel : MonoBehaviour
         StartCoroutine(moveTextFunc.Method.Name);
 
         bool isActiveAd = SceneSingleton<ADManager>.Instance.IsUnityADsVideoAvailable();
-        isActiveAd = true;
         adsButton.gameObject.SetActive(isActiveAd);
 
         System.Func<IEnumerator> backButtonFunc = AndroidBackButtonCoroutine;
