@@ -22,6 +22,7 @@ public class UIErrorPanel : MonoBehaviour
     private ScoreData scoreData;
     private ScoreData allTimeScoreData;
     private UserData userData;
+    private bool isAdsButtonMoved;
 
     /// <summary>
     /// Ad observers are registered in Awake so they exist before the ad button can be pressed in
@@ -95,12 +96,13 @@ public class UIErrorPanel : MonoBehaviour
 
         Camera cam = FindObjectOfType<Camera>();
         Debug.Log(cam.aspect);
-        // At aspect 1.375 or narrower the ad button is shrunk to 80% and moved 20 units left;
-        // since the move is added, each OnEnable shifts it again.
-        if (cam.aspect <= 1.375f)
+        // At aspect 1.375 or narrower the ad button is shrunk to 80% and moved 20 units left, on
+        // the first OnEnable only, since the move is added.
+        if (cam.aspect <= 1.375f && !isAdsButtonMoved)
         {
             adsButton.transform.localScale = Vector3.one * 0.8f;
             adsButton.transform.localPosition += Vector3.left * 20f;    
+            isAdsButtonMoved = true;
 
         }
     }
