@@ -144,6 +144,12 @@ public class CoinEffect : MonoBehaviour
 
     IEnumerator PlayerFollowCoroutine()
     {
+        // As in the scatter, with no player there is nothing to home in on.
+        if (player == null)
+        {
+            yield break;
+        }
+
         Vector3 dir = Vector3.zero;
         // The pull starts at 1300 and grows by 1000 per second until the coin is collected or
         // disabled.
