@@ -1,4 +1,4 @@
-// Jobs 5, 6 and 7: pause, continue or end a run, the result screen "Error"; and the rules they rest on.
+// Pause, continue or end a run, the result screen "Error"; and the rules they rest on.
 using System;
 using System.IO;
 using UnityEngine;

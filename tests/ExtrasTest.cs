@@ -1,4 +1,4 @@
-// Issue 12: gacha, popups, other apps/credits/promo code, ranking and share, back button (jobs 13, 15-18) and their rules.
+// Gacha, popups, other apps/credits/promo code, ranking and share, back button and their rules.
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;

@@ -1,4 +1,4 @@
-// Issue 11: the home screen "Result" (jobs 2, 3, 9, 10, 11, 12, 14; job 1 is in StartTest) and the rules they rest on.
+// The home screen "Result" (the first start is in StartTest) and the rules it rests on.
 using System;
 using System.Collections.Generic;
 using System.IO;

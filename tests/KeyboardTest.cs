@@ -1,4 +1,4 @@
-// Issue 13: keyboard navigation of the home screen's panels (job 19) and EnabledPanelData's links.
+// Keyboard navigation of the home screen's panels and EnabledPanelData's links.
 using System.Linq;
 using UnityEngine;
 using Xunit;

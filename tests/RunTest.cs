@@ -1,4 +1,4 @@
-// Job 4: a run in "Default", and the rules it rests on.
+// A run in "Default", and the rules it rests on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

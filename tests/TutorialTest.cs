@@ -1,4 +1,4 @@
-// Job 8: the tutorial in "Default Tutorial".
+// The tutorial in "Default Tutorial".
 using UnityEngine;
 using Xunit;
 
