@@ -54,8 +54,8 @@ public class Rocket : MonoBehaviour
         totalDistanceX = 0;
     }
 
-    public void Sol3(bool input) {
-        Sol3 (input, 1.0f);
+    public void Steer(bool input) {
+        Steer (input, 1.0f);
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class Rocket : MonoBehaviour
     /// right-hand normal; pitch scales the time step so bots can run faster or slower than real
     /// time.
     /// </summary>
-    public void Sol3(bool input, float pitch)
+    public void Steer(bool input, float pitch)
     {
 		lastPosition = transform.localPosition;
 
@@ -168,7 +168,7 @@ public class Rocket : MonoBehaviour
     /// Other steering mode: fixed speed 1000 and a turn rate of a few radians per second, using
     /// GameUtility.deltaTime with no pitch scaling.
     /// </summary>
-    public void Sol4(bool input, float pitch)
+    public void SteerAtFixedSpeed(bool input, float pitch)
     {
         lastPosition = transform.localPosition;
 

@@ -137,7 +137,7 @@ public class RocketBot : Rocket
 
         CheckSensibility();
 		AutoMove(sensibility, riseValue); 
-		Sol3(isAccel, pitch);
+		Steer(isAccel, pitch);
 
 		// A "SupportAdv" pickup is requested at the bot's position every 30 units travelled.
 		accumDistance += this.deltaDistance;

@@ -93,7 +93,7 @@ public class RocketPlayer : Rocket
             keyInput = false;
         }
 
-		Sol3 (keyInput);
+		Steer (keyInput);
 
         if (decreaseTime > 10)
         {

@@ -26,7 +26,7 @@ public class TutorialBot : RocketBot {
 
 	protected override void UpdateFly ()
 	{
-		Sol3(isAccel, pitch);
+		Steer(isAccel, pitch);
 
 		accumDistance += deltaDistance;
 		// Every 30 units of accumulated flight drops a "SupportAdv" object at the bot's current

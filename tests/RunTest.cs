@@ -49,19 +49,19 @@ public class DefaultRunTest : GameTest
 	}
 
 	[Fact]
-	public void Sol3ClimbsWhileHeldDivesWhenLetGoAndKeepsAFloorSpeed()
+	public void SteerClimbsWhileHeldDivesWhenLetGoAndKeepsAFloorSpeed()
 	{
 		var r = new GameObject("rocket").AddComponent<Rocket>();
 		r.body = new GameObject("body");
 		r.velocity = new Vector3(1000, 0, 0);
-		for (int i = 0; i < 15; i++) r.Sol3(true);
+		for (int i = 0; i < 15; i++) r.Steer(true);
 		Assert.True(r.velocity.y > 0 && r.transform.localPosition.y > 0 && r.body.transform.right.y > 0);
-		for (int i = 0; i < 30; i++) r.Sol3(false);
+		for (int i = 0; i < 30; i++) r.Steer(false);
 		Assert.True(r.velocity.y < 0 && r.body.transform.right.y < 0);
 		Assert.True(r.transform.localPosition.x > 0 && r.totalDistance > 0);
 
 		r.velocity = new Vector3(100, 0, 0);
-		r.Sol3(true);
+		r.Steer(true);
 		Assert.Equal(400, r.velocity.magnitude, 1);
 		Assert.True(r.forceFlip);
 	}
