@@ -312,10 +312,10 @@ public class GachaPanel : MonoBehaviour {
 			originAlpha = (float)dict["originAlpha"];
 		}
 
-		float totalScale = originAlpha - targetAlpha;
-		totalScale = Mathf.Abs(totalScale);
+		float totalAlpha = originAlpha - targetAlpha;
+		totalAlpha = Mathf.Abs(totalAlpha);
 		
-		float speed = totalScale / time;
+		float speed = totalAlpha / time;
 		
 		float direction = 1.0f;
 		if(originAlpha > targetAlpha)	direction = -1.0f;
@@ -331,7 +331,7 @@ public class GachaPanel : MonoBehaviour {
 			deltaAlpha = deltaAlpha * direction;			
 			rect.alpha = rect.alpha + deltaAlpha;
 			
-			if(accumAlpha > totalScale)	break;
+			if(accumAlpha > totalAlpha)	break;
 			
 			yield return null;
 		}

@@ -161,10 +161,10 @@ public class NewVirusDetected : MonoBehaviour {
 		}
 
 		// Example: fading 0 to 1 over 0.3 s gives speed about 3.33 alpha per second.
-		float totalScale = originAlpha - targetAlpha;
-		totalScale = Mathf.Abs(totalScale);
+		float totalAlpha = originAlpha - targetAlpha;
+		totalAlpha = Mathf.Abs(totalAlpha);
 
-		float speed = totalScale / time;
+		float speed = totalAlpha / time;
 
 		float direction = 1;
 		if (originAlpha > targetAlpha) {
@@ -185,7 +185,7 @@ public class NewVirusDetected : MonoBehaviour {
 
 			// The last step can overshoot the target, so the final assignment below clamps alpha
 			// to the exact target.
-			if (accumAlpha > totalScale) {
+			if (accumAlpha > totalAlpha) {
 				break;
 			}
 

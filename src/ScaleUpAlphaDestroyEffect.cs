@@ -137,15 +137,15 @@ public class ScaleUpAlphaDestroyEffect : MonoBehaviour {
 	{
 		Color originColor = material.GetColor("_TintColor");
 		
-		Dictionary<string,object> scaleDict = (Dictionary<string,object>)obj;
+		Dictionary<string,object> alphaDict = (Dictionary<string,object>)obj;
 		float originAlpha = originColor.a;
-		float targetAlpha = (float)scaleDict["targetAlpha"];
-		float time = (float)scaleDict["time"];
+		float targetAlpha = (float)alphaDict["targetAlpha"];
+		float time = (float)alphaDict["time"];
 		
 		// 두 스케일 값의 차이를 계산합니다.
-		float totalScale = originAlpha - targetAlpha;
+		float totalAlpha = originAlpha - targetAlpha;
 		// 스케일 값의 차이를 절대값 형태로 바꾸어 줍니다.
-		totalScale = Mathf.Abs(totalScale);
+		totalAlpha = Mathf.Abs(totalAlpha);
 		// 시간당 변하는 스케일 값을 계산합니다.
 		float deltaAlphaValue = (targetAlpha - originAlpha) / time;
 		// 시간당 변하는 스케일 값을 절대값 형태로 바꾸어 줍니다.
@@ -171,7 +171,7 @@ public class ScaleUpAlphaDestroyEffect : MonoBehaviour {
 			originColor.a += deltaAlpha;
 			material.SetColor("_TintColor",originColor);
 			
-			if(accumAlpha>totalScale){
+			if(accumAlpha>totalAlpha){
 				break;
 			}
 			yield return null;

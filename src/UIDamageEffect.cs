@@ -73,8 +73,8 @@ public class UIDamageEffect : MonoBehaviour
         float targetAlpha = (float) dict ["targetAlpha"];
         float time = (float)dict["time"];
     
-        float totalScale = originAlpha - targetAlpha;
-        totalScale = Mathf.Abs (totalScale);
+        float totalAlpha = originAlpha - targetAlpha;
+        totalAlpha = Mathf.Abs (totalAlpha);
     
         float direction = 1;
         if (originAlpha > targetAlpha) {
@@ -94,7 +94,7 @@ public class UIDamageEffect : MonoBehaviour
             
             // The final step can overshoot the target, so alpha is set to the exact target after
             // the loop.
-            if (accumAlpha > totalScale){
+            if (accumAlpha > totalAlpha){
             	break;
             }
             

@@ -181,9 +181,9 @@ public class UIDasktopPanel : MonoBehaviour {
         float time = (float)dict["time"];
         if (dict.ContainsKey ("originAlpha"))
             originAlpha = (float)dict ["originAlpha"];
-        float totalScale = originAlpha - targetAlpha;
-        totalScale = Mathf.Abs (totalScale);
-        float speed = totalScale / time;
+        float totalAlpha = originAlpha - targetAlpha;
+        totalAlpha = Mathf.Abs (totalAlpha);
+        float speed = totalAlpha / time;
 
 
         float direction = 1;
@@ -201,7 +201,7 @@ public class UIDasktopPanel : MonoBehaviour {
             
 	        deltaAlpha = deltaAlpha * direction;
 	        rect.alpha += deltaAlpha;
-            if (accumAlpha > totalScale){
+            if (accumAlpha > totalAlpha){
             	break;
             }
             

@@ -242,12 +242,12 @@ public class UIOptionPanel : UIBaseOption
 
     private IEnumerator AlphaCoroutine(object obj)
     {
-        Dictionary<string, object> scaleDict = (Dictionary<string, object>)obj;
+        Dictionary<string, object> alphaDict = (Dictionary<string, object>)obj;
 
         float originAlpha = panel.alpha;
-        float targetAlpha = (float)scaleDict["targetAlpha"];
-        float totalScale = originAlpha - targetAlpha;
-        totalScale = Mathf.Abs(totalScale);
+        float targetAlpha = (float)alphaDict["targetAlpha"];
+        float totalAlpha = originAlpha - targetAlpha;
+        totalAlpha = Mathf.Abs(totalAlpha);
 
         float direction = 1f;
 
@@ -271,7 +271,7 @@ public class UIOptionPanel : UIBaseOption
 
             panel.alpha += deltaAlpha;
 
-            if (accumAlpha > totalScale)
+            if (accumAlpha > totalAlpha)
             {
                 break;
             }

@@ -386,10 +386,10 @@ public class UIPublicPopupPanel : MonoBehaviour
             originAlpha = (float)dict["originAlpha"];
         }
 
-        var totalScale = originAlpha - targetAlpha;
-        totalScale = Mathf.Abs(totalScale);
+        var totalAlpha = originAlpha - targetAlpha;
+        totalAlpha = Mathf.Abs(totalAlpha);
 
-        var speed = totalScale / time;
+        var speed = totalAlpha / time;
         var direction = 1f;
         if (originAlpha > targetAlpha)
         {
@@ -405,12 +405,12 @@ public class UIPublicPopupPanel : MonoBehaviour
             
             accumAlpha += deltaAlpha;
             // As in ScaleCoroutine, the unsigned step is summed first so a fade-out can still
-            // reach totalScale.
+            // reach totalAlpha.
             deltaAlpha *= direction;
 
             rect.alpha += deltaAlpha;
 
-            if (accumAlpha > totalScale)
+            if (accumAlpha > totalAlpha)
             {
                 break;
             }
