@@ -148,7 +148,7 @@ public class GachaPanel : MonoBehaviour {
 			return;
 		}
 
-		GameObject playerObject = Instantiate(playerPrefab) as GameObject;
+		GameObject playerObject = Instantiate(playerPrefab);
 		playerObject.transform.parent = showNewCursor.transform;
 		playerObject.transform.localPosition = Vector3.zero;
 		playerObject.transform.localScale = Vector3.one;

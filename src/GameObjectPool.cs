@@ -17,7 +17,7 @@ public static class GameObjectPool {
 		pool.RemoveAll((item) => { return item == null; });
 		GameObject go = pool.Find((item) => { return !item.activeSelf; });
 		if (go == null) {
-			go = (GameObject)Object.Instantiate(prefab);
+			go = Object.Instantiate(prefab);
 			go.name = prefab.name;
 			pool.Add(go);
 		}

@@ -388,8 +388,8 @@ public class KeyButtonController : MonoBehaviour
             dict.Add("gameObject", focusSprite.gameObject);
             dict.Add("sprite", focusSprite);
 
-            dict.Add("width", (float)panel.width);
-            dict.Add("height", (float)panel.height);
+            dict.Add("width", panel.width);
+            dict.Add("height", panel.height);
 
             dict.Add("targetPosition", targetPosition);
             

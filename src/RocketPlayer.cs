@@ -124,7 +124,7 @@ public class RocketPlayer : Rocket
             prefab = (GameObject)Resources.Load("PlayerPrefabs/" + "cursor_default");
         }
         
-        GameObject bodyObject = (GameObject)Instantiate(prefab);
+        GameObject bodyObject = Instantiate(prefab);
         bodyObject.transform.parent = body.transform;
         bodyObject.transform.localPosition = Vector3.zero;
         bodyObject.transform.localScale = Vector3.one;

@@ -25,7 +25,7 @@ public class UIDasktopPanel : MonoBehaviour {
         
 
         root = FindObjectOfType<UIRoot>();
-        uiCamera =(UICamera)GameObject.Find("UICamera").GetComponent<UICamera>();
+        uiCamera = GameObject.Find("UICamera").GetComponent<UICamera>();
 
         // Stretches both sprites to the screen width in UI units: activeHeight times the camera
         // aspect.

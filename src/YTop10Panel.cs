@@ -198,7 +198,7 @@ public class YTop10Panel : MonoBehaviour
                 break;
             }
             
-            Vector3 currentScale = ( scaleTransform as Transform ).localScale;
+            Vector3 currentScale = scaleTransform.localScale;
             currentScale.x += deltaScale;
             currentScale.y += deltaScale;
             currentScale.z += deltaScale;
