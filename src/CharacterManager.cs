@@ -124,9 +124,8 @@ public class CharacterManager : MonoBehaviour
         List<EnemyData> list = enemyDataWithGradeDict[grade];
 
         int index = UnityEngine.Random.Range(0, list.Count);
-        EnemyData eData = list[index];
 
-        return eData;
+        return list[index];
     }
 
     void On_RocketBot_Captured(Notification notification)

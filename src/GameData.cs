@@ -119,8 +119,7 @@ public class LevelSetData
 		if( vStrList.Length < 3 ) return Vector3.zero;
 		
 		// float.Parse uses the current culture, so decimal separators must match it.
-		Vector3 v = new Vector3(float.Parse(vStrList[0]), float.Parse(vStrList[1]), float.Parse(vStrList[2]));
-		return v;
+		return new Vector3(float.Parse(vStrList[0]), float.Parse(vStrList[1]), float.Parse(vStrList[2]));
 	}
 	
 	public static List<Vector3> CustomStrListToVector3List(List<string> list)

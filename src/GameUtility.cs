@@ -19,9 +19,8 @@ public static class GameUtility
 	{
 		get
 		{
-			float value = Time.deltaTime;
 			// Scaled by gamePitch, so gamePitch 0.5 runs game time at half speed.
-			return value * gamePitch;
+			return Time.deltaTime * gamePitch;
 		}
 	}
 

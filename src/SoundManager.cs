@@ -138,8 +138,7 @@ public class SoundManager : MonoBehaviour
 	
 	void On_Support_Player_Enter(Notification notification)
 	{
-		string soundName = "beep4";
-		PlayOneShot(soundName);
+		PlayOneShot("beep4");
 	}
 	
 	void On_Obstacle_Sumthing_Enter(Notification notification)
