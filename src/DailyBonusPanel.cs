@@ -39,17 +39,17 @@ public class DailyBonusPanel : MonoBehaviour
             originDateTime = DateTime.Parse(originDateStr);
         }
 
-        TimeSpan diff1 = currentDateTime - lastDateTime;
-        double total1 = diff1.TotalDays;
+        TimeSpan sinceLastClaim = currentDateTime - lastDateTime;
+        double daysSinceLastClaim = sinceLastClaim.TotalDays;
 
         // Between one and two days since the last claim continues the streak, so the claim moves
         // to now. The count assigned here is overwritten below.
-        if (total1 >= 1 && total1 < 2)
+        if (daysSinceLastClaim >= 1 && daysSinceLastClaim < 2)
         {
             lastDateTime = currentDateTime;
-            dailyBonusCount = (int)total1;
+            dailyBonusCount = (int)daysSinceLastClaim;
         }
-        else if (total1 >= 0 && total1 < 1)
+        else if (daysSinceLastClaim >= 0 && daysSinceLastClaim < 1)
         {
         }
         else
@@ -60,12 +60,12 @@ public class DailyBonusPanel : MonoBehaviour
             originDateTime = currentDateTime;
         }
 
-        TimeSpan diff2 = lastDateTime - originDateTime;
-        double total2 = diff2.TotalDays;
+        TimeSpan streakSpan = lastDateTime - originDateTime;
+        double streakDays = streakSpan.TotalDays;
 
         // Streak length in whole days. For example, if origin is 3.4 days ago and last is now, the
         // count is 3, which is the fourth day.
-        dailyBonusCount = (int)total2;
+        dailyBonusCount = (int)streakDays;
 
         GoogleAnalytics ga = SceneSingleton<GoogleAnalytics>.Instance;
 

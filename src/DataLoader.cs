@@ -176,12 +176,12 @@ public class DataLoader : SceneSingleton<DataLoader>
 	{
 		// Every TextAsset under Resources/Data becomes one LevelSetData. The list is rebuilt from
 		// scratch, not appended to.
-		TextAsset[] array = Resources.LoadAll<TextAsset>("Data");
-		Debug.Log("textAssets.Length : " + array.Length);
+		TextAsset[] textAssets = Resources.LoadAll<TextAsset>("Data");
+		Debug.Log("textAssets.Length : " + textAssets.Length);
 		hurdleBuildDataList = new List<LevelSetData>();
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < textAssets.Length; i++)
 		{
-			LevelSetData levelBuildData = new LevelSetData(array[i].text);
+			LevelSetData levelBuildData = new LevelSetData(textAssets[i].text);
 			hurdleBuildDataList.Add(levelBuildData);
 		}
 	}

@@ -45,39 +45,39 @@ public class EffectManager : MonoBehaviour {
 		// placed at (-1000, -10000), far from the play area.
 		for (int i = 0 ; i < 96 ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = new Vector3(-1000, -10000, 0);
-			p.SpreadOnly(1);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = new Vector3(-1000, -10000, 0);
+			bitEffect.SpreadOnly(1);
 		}
 		for (int i = 0 ; i < 40 ; i ++)
 		{
-			CoinEffect p = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = new Vector3(-1000, -10000, 0);
-			p.SpreadOnly(1);
+			CoinEffect coinEffect = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
+			coinEffect.transform.parent = transform;
+			coinEffect.transform.position = new Vector3(-1000, -10000, 0);
+			coinEffect.SpreadOnly(1);
 		}
 
-		ScaleUpAlphaDestroyEffect p1 = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
-		p1.transform.parent = transform;
-		p1.transform.position = new Vector3(-1000, -10000, 0);
-		p1.Play();
+		ScaleUpAlphaDestroyEffect wormEffect = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
+		wormEffect.transform.parent = transform;
+		wormEffect.transform.position = new Vector3(-1000, -10000, 0);
+		wormEffect.Play();
 
 		for (int i = 0; i < 10 ; i ++) 
 		{
-			ErrorDestroyEffect p2 = GameObjectPool.Instantiate<ErrorDestroyEffect>(errorDestroyEffect);
-			p2.transform.parent = transform;
+			ErrorDestroyEffect errorEffect = GameObjectPool.Instantiate<ErrorDestroyEffect>(errorDestroyEffect);
+			errorEffect.transform.parent = transform;
 			// Error effects are not played here. ErrorDestroyEffect starts its own animation in
 			// OnEnable.
-			p2.transform.position = new Vector3(-1000, -10000, 0);
+			errorEffect.transform.position = new Vector3(-1000, -10000, 0);
 		}
 
 		for (int i = 0; i < 10 ; i ++)
 		{
-			ScaleUpAlphaDestroyEffect p3 = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(bugDestroyEffectPrefab);
-			p3.transform.parent = transform;
-			p3.transform.position = new Vector3(-1000, -10000, 0);
-			p3.Play();
+			ScaleUpAlphaDestroyEffect bugEffect = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(bugDestroyEffectPrefab);
+			bugEffect.transform.parent = transform;
+			bugEffect.transform.position = new Vector3(-1000, -10000, 0);
+			bugEffect.Play();
 		}
 	}
 
@@ -117,17 +117,17 @@ public class EffectManager : MonoBehaviour {
 		bit = bit + SceneSingleton<ScoreManager>.Instance.combo;
 		for (int i = 0 ; i < bit ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = position;
-			p.SpreadAndConsume(0.5f);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = position;
+			bitEffect.SpreadAndConsume(0.5f);
 		}
-		ScaleUpAlphaDestroyEffect p1 = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(bugDestroyEffectPrefab);
-		p1.transform.parent = transform;
-		p1.transform.position = position;
-		p1.transform.rotation = rotation;
-		p1.transform.localScale = scale;
-		p1.Play();
+		ScaleUpAlphaDestroyEffect bugEffect = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(bugDestroyEffectPrefab);
+		bugEffect.transform.parent = transform;
+		bugEffect.transform.position = position;
+		bugEffect.transform.rotation = rotation;
+		bugEffect.transform.localScale = scale;
+		bugEffect.Play();
 	}
 
 	private void On_RocketBot_Captured(Notification notification)
@@ -141,37 +141,37 @@ public class EffectManager : MonoBehaviour {
 		int bit = 32;
 		for (int i = 0 ; i < bit ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = position;
-			p.SpreadAndConsume(1f);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = position;
+			bitEffect.SpreadAndConsume(1f);
 		}
 
 		// Captures spawn enemyData.coin2 coins and damage spawns coin1. Zero or a negative value
 		// spawns none.
 		for (int i = 0 ; i < enemyData.coin2 ; i ++)
 		{
-			CoinEffect p2 = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
-			p2.transform.parent = transform;
-			p2.transform.position = position;
-			p2.SpraedAndConsume(1f);
+			CoinEffect coinEffect = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
+			coinEffect.transform.parent = transform;
+			coinEffect.transform.position = position;
+			coinEffect.SpraedAndConsume(1f);
 		}
 		
-		ScaleUpAlphaDestroyEffect p1 = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
-		p1.transform.parent = transform;
-		p1.transform.position = position;
-		p1.transform.rotation = rotation;
-		p1.transform.localScale = scale;
+		ScaleUpAlphaDestroyEffect wormEffect = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
+		wormEffect.transform.parent = transform;
+		wormEffect.transform.position = position;
+		wormEffect.transform.rotation = rotation;
+		wormEffect.transform.localScale = scale;
 		// "mesh" and "texture" go together: when "mesh" is present, "texture" must be present too.
 		if(notification.userInfo.Contains("mesh"))
 		{
 			Mesh mesh = (Mesh)notification.userInfo["mesh"];
 			Texture texture = (Texture)notification.userInfo["texture"];
-			p1.Play(mesh, texture);
+			wormEffect.Play(mesh, texture);
 		}
 		else
 		{
-			p1.Play();
+			wormEffect.Play();
 		}
 	}
 
@@ -196,10 +196,10 @@ public class EffectManager : MonoBehaviour {
 		int bit = 32;
 		for (int i = 0 ; i < bit ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = position;
-			p.SpreadOnly(1);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = position;
+			bitEffect.SpreadOnly(1);
 		}
 	}
 
@@ -214,34 +214,34 @@ public class EffectManager : MonoBehaviour {
 		int bit = 8;
 		for (int i = 0 ; i < bit ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = position;
-			p.SpreadAndConsume(1);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = position;
+			bitEffect.SpreadAndConsume(1);
 		}
 
 		for (int i = 0 ; i < enemyData.coin1 ; i ++)
 		{
-			CoinEffect p2 = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
-			p2.transform.parent = transform;
-			p2.transform.position = position;
-			p2.SpraedAndConsume(1);
+			CoinEffect coinEffect = GameObjectPool.Instantiate<CoinEffect>(coinEffectPrefab);
+			coinEffect.transform.parent = transform;
+			coinEffect.transform.position = position;
+			coinEffect.SpraedAndConsume(1);
 		}
 
-		ScaleUpAlphaDestroyEffect p1 = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
-		p1.transform.parent = transform;
-		p1.transform.position = position;
-		p1.transform.rotation = rotation;
-		p1.transform.localScale = scale;
+		ScaleUpAlphaDestroyEffect wormEffect = GameObjectPool.Instantiate<ScaleUpAlphaDestroyEffect>(wormDestroyEffectPrefab);
+		wormEffect.transform.parent = transform;
+		wormEffect.transform.position = position;
+		wormEffect.transform.rotation = rotation;
+		wormEffect.transform.localScale = scale;
 		if(notification.userInfo.Contains("mesh"))
 		{
 			Mesh mesh = (Mesh)notification.userInfo["mesh"];
 			Texture texture = (Texture)notification.userInfo["texture"];
-			p1.Play(mesh, texture);
+			wormEffect.Play(mesh, texture);
 		}
 		else
 		{
-			p1.Play();
+			wormEffect.Play();
 		}
 	}
 
@@ -253,10 +253,10 @@ public class EffectManager : MonoBehaviour {
 		int bit = 32;
 		for (int i = 0 ; i < bit ; i ++)
 		{
-			BitEffect p = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
-			p.transform.parent = transform;
-			p.transform.position = position;
-			p.SpreadOnly(1);
+			BitEffect bitEffect = GameObjectPool.Instantiate<BitEffect>(bitEffectPrefab);
+			bitEffect.transform.parent = transform;
+			bitEffect.transform.position = position;
+			bitEffect.SpreadOnly(1);
 		}
 	}
 

@@ -181,13 +181,13 @@ public class EnabledPanelData
 
 	private int SortByDistance(GameObject a, GameObject b)
 	{
-		Vector3 v1 = go.transform.position;
-		Vector3 v2 = a.transform.position;
-		Vector3 v3 = b.transform.position;
-		float f1 = Vector3.Distance(v1, v2);
-		float f2 = Vector3.Distance(v1, v3);
-		if (f1 > f2) return 1;
-		if (f1 < f2) return -1;
+		Vector3 origin = go.transform.position;
+		Vector3 posA = a.transform.position;
+		Vector3 posB = b.transform.position;
+		float distA = Vector3.Distance(origin, posA);
+		float distB = Vector3.Distance(origin, posB);
+		if (distA > distB) return 1;
+		if (distA < distB) return -1;
 		return 0;
 	}
 

@@ -13,11 +13,11 @@ public class ErrorDestroyEffect : MonoBehaviour {
 	/// </summary>
 	void OnEnable()
 	{
-		Func<IEnumerator> a = AnimationCoroutine;
-		StartCoroutine(a.Method.Name);
+		Func<IEnumerator> animationFunc = AnimationCoroutine;
+		StartCoroutine(animationFunc.Method.Name);
 
-		Func<IEnumerator> b = ShakeCoroutine;
-		StartCoroutine(b.Method.Name);
+		Func<IEnumerator> shakeFunc = ShakeCoroutine;
+		StartCoroutine(shakeFunc.Method.Name);
 	}
 	
 	void EnableSequence(int count)

@@ -20,14 +20,14 @@ public class GameManager : SceneSingleton<GameManager>
 	{
         // Clears the pool at load so no objects from a previous scene are handed out.
         GameObjectPool.Clear();
-		NotificationCenter notification = SceneSingleton<NotificationCenter>.Instance;
-		notification.AddObserver(OnPlayer_ReachBottom, Message.RocketPlayer_ReachBottom);
-		notification.AddObserver(BotCaptured, Message.RocketBot_Captured);
-		notification.AddObserver(On_ErrorPanel_Continue_Clicked, Message.ErrorPanel_Continue_Clicked);
-		notification.AddObserver(On_ContinuePanel_No_Clicked, Message.ContinuePanel_No_Clicked);
-		notification.AddObserver(On_ContinuePanel_Yes_Clicked, Message.ContinuePanel_Yes_Clicked);
-        notification.AddObserver(On_Opening_Start, Message.OpeningPanel_Count_Start);
-        notification.AddObserver(On_Opening_End, Message.OpeningPanel_Count_End);
+		NotificationCenter notificationCenter = SceneSingleton<NotificationCenter>.Instance;
+		notificationCenter.AddObserver(OnPlayer_ReachBottom, Message.RocketPlayer_ReachBottom);
+		notificationCenter.AddObserver(BotCaptured, Message.RocketBot_Captured);
+		notificationCenter.AddObserver(On_ErrorPanel_Continue_Clicked, Message.ErrorPanel_Continue_Clicked);
+		notificationCenter.AddObserver(On_ContinuePanel_No_Clicked, Message.ContinuePanel_No_Clicked);
+		notificationCenter.AddObserver(On_ContinuePanel_Yes_Clicked, Message.ContinuePanel_Yes_Clicked);
+        notificationCenter.AddObserver(On_Opening_Start, Message.OpeningPanel_Count_Start);
+        notificationCenter.AddObserver(On_Opening_End, Message.OpeningPanel_Count_End);
 	}
 
 	void Start()

@@ -14,9 +14,9 @@ public class GoogleAnalytics : SceneSingleton<GoogleAnalytics>
 	void Awake()
 	{
 		// The first instance found stays alive; any later one destroys its own GameObject.
-		GoogleAnalytics temp = FindObjectOfType<GoogleAnalytics>();
+		GoogleAnalytics firstInstance = FindObjectOfType<GoogleAnalytics>();
 		
-		if (temp != this)
+		if (firstInstance != this)
 		{
 			Destroy(gameObject);
 		}
@@ -33,8 +33,8 @@ public class GoogleAnalytics : SceneSingleton<GoogleAnalytics>
 			ga.StartSession();
 		}
 
-		System.Func<IEnumerator> temp = LogEventDelayCoroutine;
-		StartCoroutine(temp.Method.Name);
+		System.Func<IEnumerator> logEventDelayCoroutine = LogEventDelayCoroutine;
+		StartCoroutine(logEventDelayCoroutine.Method.Name);
 	}
 
 	/// <summary>

@@ -136,8 +136,8 @@ public class KeyButtonController : MonoBehaviour
         StartCoroutine(function2.Method.Name);
 
         // This loop runs for the lifetime of the component and is never stopped.
-        System.Func<IEnumerator> function4 = CheckDefaultEnabled;
-        StartCoroutine(function4.Method.Name);
+        System.Func<IEnumerator> checkDefaultFunction = CheckDefaultEnabled;
+        StartCoroutine(checkDefaultFunction.Method.Name);
 
     }
 
@@ -833,13 +833,13 @@ public class KeyButtonController : MonoBehaviour
         float speed = (totalDistance / buttonMoveTime);
 
         float height = originHeight;
-        float accumWidth = 0f;
+        float accumHeight = 0f;
         while(true)
         {
             float deltaHeight = (speed * direction) * Time.deltaTime;
-            accumWidth += Mathf.Abs(deltaHeight);
+            accumHeight += Mathf.Abs(deltaHeight);
 
-            if(accumWidth < totalDistance)
+            if(accumHeight < totalDistance)
             {    
                 height += deltaHeight;
                 sprite.height = (int)height;

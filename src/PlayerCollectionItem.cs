@@ -140,7 +140,7 @@ public class PlayerCollectionItem : MonoBehaviour {
 	void On_PlayerCollectionItem_Clicked(Notification notification) {
 
 		var playerCollectionItem = (PlayerCollectionItem)notification.userInfo["playerCollectionItem"];
-		var obj = (PlayerGoodsData)notification.userInfo["playerGoodsData"];
+		var clickedGoodsData = (PlayerGoodsData)notification.userInfo["playerGoodsData"];
 
 		// Clicks on locked or blank items change no selection anywhere.
 		if (playerCollectionItem.isLocked || playerCollectionItem.isBlank) {
@@ -149,7 +149,7 @@ public class PlayerCollectionItem : MonoBehaviour {
 
 		// Reference comparison: only the item holding this exact PlayerGoodsData instance selects
 		// itself.
-		if ((object)obj == (object)playerGoodsData && !isLocked && !isBlank) {
+		if ((object)clickedGoodsData == (object)playerGoodsData && !isLocked && !isBlank) {
 			SetSelected();
 		} else {
 

@@ -120,12 +120,12 @@ public class Rocket : MonoBehaviour
 
         // Drag of fixed size friction against the direction of motion; a zero velocity would
         // divide by zero here.
-        Vector3 v = (friction * velocity) / velocity.magnitude;
+        Vector3 drag = (friction * velocity) / velocity.magnitude;
 
         float deltaTime = GameUtility.deltaTime;
         deltaTime *= pitch;
         velocity += deltaTime * add;
-        velocity -= deltaTime * v;
+        velocity -= deltaTime * drag;
         velocity.y -= deltaTime * gravity;
         speed = velocity.magnitude;
 

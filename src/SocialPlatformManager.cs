@@ -13,10 +13,10 @@ public class SocialPlatformManager : SceneSingleton<SocialPlatformManager>
 	
 	void Awake()
 	{
-		SocialPlatformManager[] beltManager = FindObjectsOfType<SocialPlatformManager> ();
+		SocialPlatformManager[] managers = FindObjectsOfType<SocialPlatformManager> ();
 		// FindObjectsOfType includes this instance, so a count above one means another copy
 		// already exists.
-		if(beltManager.Length > 1)
+		if(managers.Length > 1)
 		{
 			Destroy(this.gameObject);
 			return;

@@ -75,18 +75,18 @@ public class TutorialManager : MonoBehaviour {
     {
         // The step number comes from the trigger name, for example "TutorialTrigger3" becomes "3"
         // and then 3. int.Parse throws on any other suffix.
-        string m = (string)notification.userInfo["triggerMessage"];
+        string message = (string)notification.userInfo["triggerMessage"];
         TutorialTrigger trigger = (TutorialTrigger)notification.userInfo["tutorialTrigger"];
-        m = m.Replace("TutorialTrigger", string.Empty);
-        Debug.Log(m);
-        int n = int.Parse(m);
+        message = message.Replace("TutorialTrigger", string.Empty);
+        Debug.Log(message);
+        int step = int.Parse(message);
         Debug.Log(lastCount);
-        if (n == 0)
+        if (step == 0)
             Debug.Break();
         // A step reached out of order gets no setup, so the reset below keeps the last step's saved
         // start (step 3 saves step 1's start itself while step 1 was never reached).
-        bool inOrder = lastCount + 1 == n || lastCount == n;
-        if (n == 1 && inOrder)
+        bool inOrder = lastCount + 1 == step || lastCount == step;
+        if (step == 1 && inOrder)
         {
             // A near-zero pitch holds the action until the wait coroutine sees the expected input
             // and restores 1.
@@ -97,9 +97,9 @@ public class TutorialManager : MonoBehaviour {
             SavePlayerTransform();
             StartCoroutine(WaitInputTrueCoroutine());
             ShowGuide(0);
-            LogGoogleAnalytics("start", n);
+            LogGoogleAnalytics("start", step);
         }
-        else if (n == 2 && inOrder)
+        else if (step == 2 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(1610, 281, 0);
@@ -107,9 +107,9 @@ public class TutorialManager : MonoBehaviour {
             SavePlayerTransform();
             StartCoroutine(WaitInputFalseCoroutine());
             ShowGuide(1);
-            LogGoogleAnalytics("start", n);
+            LogGoogleAnalytics("start", step);
         }
-        else if (n == 3)
+        else if (step == 3)
         {
             // Step 3 repeats the step 1 setup only when step 1 was never reached.
             if (lastCount == 0)
@@ -120,10 +120,10 @@ public class TutorialManager : MonoBehaviour {
                 SavePlayerTransform();
                 StartCoroutine(WaitInputTrueCoroutine());
                 ShowGuide(0);
-                LogGoogleAnalytics("start", n);
+                LogGoogleAnalytics("start", step);
             }
         }
-        else if (n == 4 && inOrder)
+        else if (step == 4 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(2440f, 130, 0);
@@ -131,9 +131,9 @@ public class TutorialManager : MonoBehaviour {
             SavePlayerTransform();
             StartCoroutine(WaitInputTrueCoroutine());
             ShowGuide(2);
-            LogGoogleAnalytics("start", n);
+            LogGoogleAnalytics("start", step);
         }
-        else if (n == 6 && inOrder)
+        else if (step == 6 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(3132, 80, 0);
@@ -141,9 +141,9 @@ public class TutorialManager : MonoBehaviour {
             SavePlayerTransform();
             StartCoroutine(WaitInputFalseCoroutine());
             ShowGuide(3);
-            LogGoogleAnalytics("start", n);
+            LogGoogleAnalytics("start", step);
         }
-        else if (n == 8 && inOrder)
+        else if (step == 8 && inOrder)
         {
             GameUtility.gamePitch = 0.000000001f;
             player.transform.position = new Vector3(4100, -55, 0);
@@ -151,9 +151,9 @@ public class TutorialManager : MonoBehaviour {
             SavePlayerTransform();
             StartCoroutine(WaitInputTrueCoroutine());
             ShowGuide(4);
-            LogGoogleAnalytics("start", n);
+            LogGoogleAnalytics("start", step);
         }
-        else if (n == 10)
+        else if (step == 10)
         {
             // Step 10 is set up only when it directly follows step 9.
             if (lastCount == 9)
@@ -172,7 +172,7 @@ public class TutorialManager : MonoBehaviour {
                 ShowGuide(5);
             }
         }
-        else if (n == 11)
+        else if (step == 11)
         {
             // This step lies past the bot. If the bot was not caught, it respawns and the player
             // goes back to the saved state.
@@ -189,14 +189,14 @@ public class TutorialManager : MonoBehaviour {
         }
 
         // Moving on by one, or hitting the current step again, keeps progress. Anything else
-        // restores the saved state, for example lastCount 4 with n = 6. Steps with no setup above
+        // restores the saved state, for example lastCount 4 with step = 6. Steps with no setup above
         // still advance lastCount.
         if (inOrder)
         {
             // "end" is logged for the step just finished, and only when moving on.
-            if (lastCount + 1 == n)
+            if (lastCount + 1 == step)
                 LogGoogleAnalytics("end", lastCount);
-            lastCount = n;
+            lastCount = step;
         }
         else
         {

@@ -30,9 +30,9 @@ public class UIErrorPanel : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        NotificationCenter notification = SceneSingleton<NotificationCenter>.Instance;
-        notification.AddObserver(On_AdManager_UnityAds_Canceled, Message.AdManager_UnityAds_Canceled, null);
-        notification.AddObserver(On_AdManager_UnityAds_Finished, Message.AdManager_UnityAds_Finished, null);
+        NotificationCenter notificationCenter = SceneSingleton<NotificationCenter>.Instance;
+        notificationCenter.AddObserver(On_AdManager_UnityAds_Canceled, Message.AdManager_UnityAds_Canceled, null);
+        notificationCenter.AddObserver(On_AdManager_UnityAds_Finished, Message.AdManager_UnityAds_Finished, null);
     }
 
     private void Start()
@@ -58,9 +58,9 @@ public class UIErrorPanel : MonoBehaviour
         resultString = resultString + "\n" + maxScoreString;
         // The bonus fraction is shown as a whole percent, e.g. 0.25 becomes 25 and any remainder
         // is cut off, not rounded.
-        int x2 = ((int)(GameUtility.dailyBonusValue * 100f));
+        int bonusPercent = ((int)(GameUtility.dailyBonusValue * 100f));
         resultString = resultString + "\n" + killBugString + " / " + bugString;
-        resultString = resultString + "\n" + coinString + " (Daily Bonus +" + x2 + "%)";
+        resultString = resultString + "\n" + coinString + " (Daily Bonus +" + bonusPercent + "%)";
 
         scoreLabel.text = resultString;
 

@@ -421,11 +421,11 @@ public class UIResultController : SceneSingleton<UIResultController>
 		if(dict.ContainsKey("missionData"))
 		{
 			var missionData = (MissionData) dict["missionData"];
-			string[] temp = missionData.reward.Split(':');
+			string[] rewardParts = missionData.reward.Split(':');
 
-			if(temp[0] == "coin")
+			if(rewardParts[0] == "coin")
 			{
-				int value = int.Parse(temp[1]);
+				int value = int.Parse(rewardParts[1]);
 				userData.coin += value;
 
 				if(SceneSingleton<GoogleAnalytics>.Instance != null)
@@ -437,9 +437,9 @@ public class UIResultController : SceneSingleton<UIResultController>
 				SceneSingleton<DataLoader>.Instance.SaveUserData();
 				SceneSingleton<NotificationCenter>.Instance.PostNotification(Message.UserData_Modified, newDict);
 			}
-			else if(temp[0] == "cursor")
+			else if(rewardParts[0] == "cursor")
 			{
-				var playerName = temp[1];
+				var playerName = rewardParts[1];
 				if(!userData.ContainsPlayer(playerName))
 				{
 					var playerGoodsData = SceneSingleton<DataLoader>.Instance.PlayerGoodsListData[ playerName ];
